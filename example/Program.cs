@@ -1,0 +1,69 @@
+// The engine's part, no more: adds the start component to a new GameObject, steps frames and runs typed
+// commands, one a line (from the arguments, else from standard input):
+//   Type.Method [argument]   calls that handler on the scene's object of that type, as a button would
+//   wait SECONDS             runs that many seconds of frames
+// After each command it prints the open panels and the text of their Text fields.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        new GameObject("Start").AddComponent<GameStart>();
+        EngineLoop.Step(2);
+        Print();
+        IEnumerable<string> lines = args.Length > 0 ? args : ReadLines();
+        foreach (string line in lines.Select(l => l.Trim()).Where(l => l.Length > 0))
+        {
+            Console.WriteLine("> " + line);
+            Console.WriteLine(Run(line));
+            Print();
+        }
+        return 0;
+    }
+
+    private static IEnumerable<string> ReadLines()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null) yield return line;
+    }
+
+    public static string Run(string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        if (parts[0] == "wait")
+        {
+            EngineLoop.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+            return "ok";
+        }
+        int dot = parts[0].LastIndexOf('.');
+        if (dot < 0) return "unknown command";
+        Type type = typeof(GameStart).Assembly.GetType(parts[0].Substring(0, dot));
+        var target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
+        if (target == null) return "no object of type " + parts[0].Substring(0, dot);
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+        if (method == null) return "no handler " + parts[0];
+        object[] values = parts.Length > 1 ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : new object[0];
+        try { method.Invoke(target, values); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
+        EngineLoop.Step(2);
+        return "ok";
+    }
+
+    private static void Print()
+    {
+        Type panelType = typeof(GameStart).Assembly.GetType("MenuPanel");
+        if (panelType == null) return;
+        foreach (var panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(panelType.IsInstanceOfType))
+        {
+            string texts = string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
+            Console.WriteLine("[" + panel.GetType().Name + "] " + texts);
+        }
+    }
+}
