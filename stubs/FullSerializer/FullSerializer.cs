@@ -1,13 +1,15 @@
 // Stand-in for the FullSerializer asset: its attributes, and fsSerializer handing the work on to
 // Newtonsoft.Json. As FullSerializer does, it writes public fields and members marked [fsProperty]
 // (under the attribute's name), leaves out [NonSerialized] and [fsIgnore], writes enums by name and
-// creates objects without a parameterless constructor uninitialised.
+// creates objects without a parameterless constructor uninitialised; a dictionary whose key is no
+// string, number or enum is written as an array of {"Key", "Value"} pairs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace FullSerializer
@@ -41,7 +43,7 @@ namespace FullSerializer
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             ContractResolver = new Resolver(),
-            Converters = { new StringEnumConverter() },
+            Converters = { new StringEnumConverter(), new StructKeyDictionaryConverter() },
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
@@ -77,6 +79,43 @@ namespace FullSerializer
                 else c.DefaultCreatorNonPublic = true;
                 return c;
             }
+        }
+    }
+
+    internal sealed class StructKeyDictionaryConverter : JsonConverter
+    {
+        private static Type[] KeyValue(Type t) =>
+            t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>) ? t.GetGenericArguments() : null;
+
+        public override bool CanConvert(Type objectType)
+        {
+            Type[] kv = KeyValue(objectType);
+            return kv != null && kv[0] != typeof(string) && !kv[0].IsPrimitive && !kv[0].IsEnum;
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            writer.WriteStartArray();
+            foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)value)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("Key");
+                serializer.Serialize(writer, e.Key);
+                writer.WritePropertyName("Value");
+                serializer.Serialize(writer, e.Value);
+                writer.WriteEndObject();
+            }
+            writer.WriteEndArray();
+        }
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.TokenType == JsonToken.Null) return null;
+            Type[] kv = KeyValue(objectType);
+            var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(objectType);
+            foreach (JToken pair in JArray.Load(reader))
+                dictionary.Add(pair["Key"].ToObject(kv[0], serializer), pair["Value"].ToObject(kv[1], serializer));
+            return dictionary;
         }
     }
 }

@@ -1,0 +1,1 @@
+public enum DailyChallengeDifficulty { Unselected, Easy, Medium, Hard, Zero }

@@ -1,0 +1,1 @@
+public enum GameState { MENU, Playing, FinishedSuccess, FinishedFailed }

@@ -1,0 +1,1 @@
+public enum GooglePlayEvents { CheckpointUsed, CoinsPurchased, DoubleCoinSucceeded }

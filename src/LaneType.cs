@@ -1,0 +1,1 @@
+public enum LaneType { Easy, Medium, Hard, Bonus }

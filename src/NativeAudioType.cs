@@ -1,0 +1,1 @@
+public enum NativeAudioType { Master, Music, Sound, Voice }

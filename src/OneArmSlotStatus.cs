@@ -1,0 +1,1 @@
+public enum OneArmSlotStatus { Start, SlowDown, RollBack00, RollBack01, Correct, Stop }

@@ -1,0 +1,1 @@
+public enum ProductRate { original, per90, per80, per70, HalfPrice }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>A tile placed in the level.</summary>
+public class Tile : MonoBehaviour
+{
+	public TileData data;
+}
