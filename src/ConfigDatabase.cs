@@ -100,9 +100,9 @@ public class ConfigDatabase : MonoBehaviour
 	[Serializable]
 	public class TutorialConfig
 	{
-		public int firstTutorial = 0;
+		public int firstTutorial = 1;
 
-		public int lastTutorial = 2;
+		public int lastTutorial = 4;
 	}
 
 	public static ConfigDatabase Instance { get; private set; }

@@ -1,1 +1,1 @@
-public enum EnabledPlatformTypes { }
+public enum EnabledPlatformTypes { Android, iOS, Editor }

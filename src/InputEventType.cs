@@ -1,1 +1,1 @@
-public enum InputEventType { InputDown }
+public enum InputEventType { InputDown, Back }

@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// A level: its tiles as data and as Tile objects under it. A level resource is a text file: the
 /// first line "columns rows", then one tile a line, "index height", with " coin" for a tile that
-/// carries a coin.
+/// carries a coin or " checkpoint" for a checkpoint (numbered from 1 in column order).
 /// </summary>
 public class Level : MonoBehaviour
 {
@@ -15,6 +16,9 @@ public class Level : MonoBehaviour
 	public LevelData data = new LevelData(DefaultColumns, DefaultRows);
 
 	public bool isInEditor;
+
+	/// <summary>The checkpoints by column: each column's checkpoint value.</summary>
+	public Dictionary<int, int> checkpoints = new Dictionary<int, int>();
 
 	/// <summary>Reads a level resource; a missing resource gives an empty level.</summary>
 	public void Load(string levelResource)
@@ -37,6 +41,10 @@ public class Level : MonoBehaviour
 			if (parts.Length > 2 && parts[2] == "coin")
 			{
 				tile.pickupData = new PickupData(PickupType.Coin);
+			}
+			if (parts.Length > 2 && parts[2] == "checkpoint")
+			{
+				checkpoints[tile.position.index] = checkpoints.Count + 1;
 			}
 			CreateTile(tile);
 		}

@@ -41,6 +41,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// The engine's work. A component's scene references are filled just before its first Awake
+    /// (when its object is first active), so a scene built inactive links whatever it holds by then.
+    /// </summary>
     internal static class Engine
     {
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
@@ -102,8 +106,8 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(go);
             go.components.Add(c);
-            FillSceneReferences(c, c, 0);
-            if (c is MonoBehaviour mb && go.activeInHierarchy) Awaken(mb);
+            if (!(c is MonoBehaviour mb)) return c;
+            if (go.activeInHierarchy) Awaken(mb);
             return c;
         }
 
@@ -112,6 +116,7 @@ namespace UnityEngine
             if (!mb.awoken)
             {
                 mb.awoken = true;
+                FillSceneReferences(mb, mb, 0);
                 Call(mb, "Awake");
             }
             if (mb.enabled && !mb.onEnableCalled && !mb.destroyed && mb.gameObject.activeInHierarchy)

@@ -1,0 +1,4 @@
+public interface IInputListener
+{
+	void InputOccured(InputEventType inputType);
+}

@@ -1,0 +1,4 @@
+/// <summary>The slot machine screen opened from the results.</summary>
+public class SlotmachineGui : MenuPanel
+{
+}
