@@ -2,7 +2,7 @@
 // commands, one a line (from the arguments, else from standard input):
 //   Type.Method [argument]   calls that handler on the scene's object of that type, as a button would
 //   wait SECONDS             runs that many seconds of frames
-// After each command it prints the open panels and the text of their Text fields.
+// After each command it prints the open panels and the text of their Text fields, and the errors logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,14 +56,17 @@ public static class Program
         return "ok";
     }
 
+    private static int errorsShown;
+
+    /// <summary>The screen open on top and the popups over it, then the errors logged since the last print.</summary>
     private static void Print()
     {
-        Type panelType = typeof(GameStart).Assembly.GetType("MenuPanel");
-        if (panelType == null) return;
-        foreach (var panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(panelType.IsInstanceOfType))
-        {
-            string texts = string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
-            Console.WriteLine("[" + panel.GetType().Name + "] " + texts);
-        }
+        foreach (MenuSystem menu in UnityEngine.Object.FindObjectsOfType<MenuSystem>())
+            foreach (MenuPanel panel in new[] { menu.guiLayer.CurrentlyOpen }.Concat(menu.popupLayer.OpenPanels).Where(p => p != null))
+                {
+                    string texts = string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
+                    Console.WriteLine("[" + panel.GetType().Name + "] " + texts);
+                }
+        for (; errorsShown < Debug.errors.Count; errorsShown++) Console.WriteLine("error: " + string.Join(" ", Debug.errors[errorsShown].Split('\n').Take(3)));
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// builds what the first scene and its prefabs held (the scenes are not part of the project's
 /// files): the data tables, the save store, and the game's managers, kept across scene loads.
 /// </summary>
-public class GameStart : MonoBehaviour
+public partial class GameStart : MonoBehaviour
 {
     public const int PackCount = 3;
 
@@ -35,8 +35,18 @@ public class GameStart : MonoBehaviour
         DailyEventController.Instance.ClearOldDailyChallengeProgress();
         saveManager.RegisterGameLaunch(DateTime.Now.ToBinary());
 
-        Keep(new GameObject("GameManager").AddComponent<GameManager>());
+        GameManager gameManager = Keep(new GameObject("GameManager").AddComponent<GameManager>());
+        gameManager.enableAD = true;
         Keep(new GameObject("CheckGameStatus").AddComponent<CheckGameStatus>());
+        Keep(new GameObject("Plugin_Miririo").AddComponent<Plugin_Miririo>());
+        Keep(new GameObject("PluginLoader").AddComponent<PluginLoader>());
+        Keep(new GameObject("ADMgr").AddComponent<ADMgr>());
+        Keep(new GameObject("ActivityDateCenter").AddComponent<ActivityDateCenter>());
+        Keep(new GameObject("InternetChecker").AddComponent<InternetChecker>());
+        Keep(new GameObject("ShareInstance").AddComponent<ShareInstance>());
+
+        RegisterScenes();
+        BuildMenuScene();
     }
 
     private static T Keep<T>(T component) where T : Component

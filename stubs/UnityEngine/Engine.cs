@@ -332,7 +332,7 @@ namespace UnityEngine
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             bool asset = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-            if (t == typeof(GameObject)) return NewChild(name, owner, asset);
+            if (t == typeof(GameObject)) return GiveImage(NewChild(name, owner, asset));
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract) return null;
@@ -343,13 +343,16 @@ namespace UnityEngine
                     if (t.Assembly.GetTypes().Any(x => x != t && t.IsAssignableFrom(x))) return null; // a base-typed link: the start sets it
                 }
                 GameObject go = NewChild(name, owner, asset);
-                return typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                Component c = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                GiveImage(go);
+                return c;
             }
             if (typeof(Object).IsAssignableFrom(t))
             {
                 if (t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null) return null;
                 var o = (Object)Activator.CreateInstance(t);
                 o.name = name;
+                if (o is ScriptableObject) FillSceneReferences(o, owner, depth + 1);
                 return o;
             }
             if (depth < 4 && t.IsClass && !t.IsAbstract && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
@@ -361,11 +364,18 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>A blank UI object: it carries a blank Image unless its own component is a graphic.</summary>
         private static GameObject NewChild(string name, Component owner, bool asset)
         {
             var go = new GameObject(name);
             if (asset) go.isAsset = true;
             else go.transform.SetParent(owner.transform, false);
+            return go;
+        }
+
+        private static GameObject GiveImage(GameObject go)
+        {
+            if (go.GetComponent(typeof(UnityEngine.UI.Graphic)) == null) go.AddComponent<UnityEngine.UI.Image>();
             return go;
         }
 

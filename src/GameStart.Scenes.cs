@@ -1,0 +1,218 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The scenes the start builds, as their scene files held them: the objects, the panels of the menu
+/// layers and the links between them (the engine fills the other references). Each scene is built
+/// inactive and then activated, so that every object exists before the first Awake.
+/// </summary>
+public partial class GameStart
+{
+    /// <summary>Where each popup stands in the popup layer's screenPrefabs (GamePopupStatus, CheckTutorialStatus and MainMenuGui open them by index).</summary>
+    public static readonly Type[] PopupOrder =
+    {
+        typeof(MessagePopup), typeof(NotEnoughCoinsPopup), typeof(PackLockedPopup), typeof(PackUnlockedPopup),
+        typeof(ComingSoonPopup), typeof(MessagePopup_1), typeof(MessagePopup_2), typeof(WaitingBlockerPopup),
+        typeof(FreeRewardPopup), typeof(PaymentRewardPopup), typeof(PassTutorialPopup), typeof(BlindPopup),
+        typeof(ActivityIntroductionPopup), typeof(WaitAdBlocker),
+    };
+
+    private static void RegisterScenes()
+    {
+        SceneManager.RegisterBuilder(GameController.MenuScene, BuildMenuScene);
+        SceneManager.RegisterBuilder(GameController.GameScene, BuildGameScene);
+        SceneManager.RegisterBuilder(5, BuildEditorScene);
+    }
+
+    /// <summary>The first scene: the main menu and the screens it opens.</summary>
+    public static void BuildMenuScene()
+    {
+        MenuSystem menu = MenuRoot("Menu");
+        GameObject root = menu.gameObject;
+        PanelManager gui = menu.guiLayer;
+
+        MainMenuGui main = Add<MainMenuGui>(gui.gameObject, "MainMenu");
+        LevelSelectGui levelSelect = Add<LevelSelectGui>(gui.gameObject, "LevelSelect");
+        StoreGui store = Add<StoreGui>(gui.gameObject, "Store");
+        CharacterSelectGui characterSelect = Add<CharacterSelectGui>(gui.gameObject, "CharacterSelect");
+        characterSelect.characterNameText = Add<Text>(characterSelect.gameObject, "Name");
+        characterSelect.characterNameText.gameObject.AddComponent<CharacterTextSwitchToChineese>();
+        characterSelect.scrollRectSnapComponent = Add<ScrollRectSnap>(characterSelect.gameObject, "Characters");
+        characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
+        characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
+        Add<DifficutlySelectGui>(gui.gameObject, "DifficultySelect");
+        GiftGui gift = Add<GiftGui>(gui.gameObject, "Gift");
+        GiftGui gift1 = Add<GiftGui>(gui.gameObject, "Gift1");
+        GiftGui gift2 = Add<GiftGui>(gui.gameObject, "Gift2");
+        GiftPackGui giftPack = Add<GiftPackGui>(gui.gameObject, "GiftPack");
+        OneArmGui oneArm = Add<OneArmGui>(gui.gameObject, "OneArm");
+        SignInGui signIn = Add<SignInGui>(gui.gameObject, "SignIn");
+        signIn.signInUnitList = new System.Collections.Generic.List<SignInUnit>();
+        for (int day = 0; day < 7; day++)
+        {
+            SignInUnit unit = Add<SignInUnit>(signIn.gameObject, "Day" + (day + 1));
+            unit.sequenceId = day;
+            unit.gotTag = new GameObject("GotTag").transform;
+            unit.gotTag.SetParent(unit.transform, false);
+            unit.gotTag.gameObject.SetActive(false);
+            signIn.signInUnitList.Add(unit);
+        }
+        giftPack.costCoinNum = GiftPackSwapCost;
+        giftPack.data = ScriptableObject.CreateInstance<ProductConfig>();
+        giftPack.data.productList = new System.Collections.Generic.List<ItemProduct>
+        {
+            GiftPackProduct("svCoin1200", 30f, 1200), GiftPackProduct("svCoin0800", 18f, 800), GiftPackProduct("svCoin0400", 12f, 400),
+            GiftPackProduct("svBulb_0", 6f, 0), GiftPackProduct("svBurden_0", 6f, 0), GiftPackProduct("svPlazma_0", 6f, 0),
+            GiftPackProduct("svSirius_0", 6f, 0), GiftPackProduct("svSpeedy_0", 6f, 0),
+        };
+        ArtSignInGui artSignIn = Add<ArtSignInGui>(gui.gameObject, "ArtSignIn");
+        WatiGui wait = Add<WatiGui>(gui.gameObject, "Wait");
+        Add<CloudSaveGui>(gui.gameObject, "CloudSave");
+        Add<LeaderboardGui>(gui.gameObject, "Leaderboard");
+
+        main.levelSelectPanel = levelSelect;
+        main.shopPanel = store;
+        main.giftPanel = gift;
+        main.giftPanel_1 = gift1;
+        main.giftPanel_2 = gift2;
+        main.lotteryPanel = oneArm;
+        main.giftPackPanel = giftPack;
+        main.oneArmPanel = oneArm;
+        main.waitPanel = wait;
+        main.signInPanel = signIn;
+        main.artSignInPanel = artSignIn;
+        wait.mainMenu = main;
+        levelSelect.levelpackLockedPopup = Popup<PackLockedPopup>(menu);
+        levelSelect.comingSoonPopup = Popup<ComingSoonPopup>(menu);
+        store.messagePopup = menu.messagePopup;
+        characterSelect.messagePopup1 = Popup<MessagePopup_1>(menu);
+        characterSelect.messagePopup2 = Popup<MessagePopup_2>(menu);
+        characterSelect.backPanel = main;
+        characterSelect.slotmachineCoinPopup = Popup<NotEnoughCoinsPopup>(menu);
+
+        Add<CheckTutorialStatus>(root, "CheckTutorialStatus").panelManager = menu.popupLayer;
+        Add<DebugOptionsGui>(root, "DebugOptions");
+        Add<DebugVoiceMakerGui>(root, "DebugVoiceMaker");
+
+        root.SetActive(true);
+        InputController.Instance.AddInputListener(main.backButton);
+        Hashtable data = SceneLoader.Data;
+        gui.OpenPanel(main, data);
+        if (data != null && Equals(data["openShop"], true))
+        {
+            gui.OpenPanel(store);
+        }
+    }
+
+    /// <summary>Scene 4: a stage, its HUD and its results.</summary>
+    public static void BuildGameScene()
+    {
+        MenuSystem menu = MenuRoot("Game");
+        GameObject root = menu.gameObject;
+        PanelManager gui = menu.guiLayer;
+
+        GameController game = Add<GameController>(root, "GameController");
+        game.levelController = Add<LevelController>(game.gameObject, "LevelController");
+        game.levelController.level = Add<Level>(game.levelController.gameObject, "Level");
+        game.ballController = Add<BallController>(game.gameObject, "BallController");
+        game.ballController.ball = Add<Ball>(game.ballController.gameObject, "Ball");
+        game.playStatsController = Add<PlayStatsController>(game.gameObject, "PlayStats");
+        game.inputController = root.GetComponent<InputController>();
+
+        IngameGui ingame = Add<IngameGui>(gui.gameObject, "Ingame");
+        ResultsGui results = Add<ResultsGui>(gui.gameObject, "Results");
+        results.comingSoonPopup = Popup<ComingSoonPopup>(menu);
+        results.packLockedPopup = Popup<PackLockedPopup>(menu);
+        results.messagePopup = menu.messagePopup;
+        Add<SlotmachineGui>(gui.gameObject, "Slotmachine");
+        GameGuiController gameGui = Add<GameGuiController>(root, "GameGui");
+        gameGui.resultsPanel = results;
+        Add<GamePopupStatus>(root, "GamePopupStatus").gamePopmgr = menu.popupLayer;
+        Add<DebugIngameGui>(root, "DebugIngame");
+        Add<DebugSectionText>(root, "DebugSectionText");
+
+        root.SetActive(true);
+        gui.OpenPanel(ingame);
+    }
+
+    /// <summary>Scene 5: the terrain editor.</summary>
+    public static void BuildEditorScene()
+    {
+        GameObject root = new GameObject("Editor");
+        root.SetActive(false);
+        Add<Camera>(root, "Camera");
+        Add<TerrainEditorPanelController>(root, "Panel");
+        TerrainEditorController editor = Add<TerrainEditorController>(root, "TerrainEditor");
+        editor.databasePrefab = databasePrefab;
+        editor.configDatabasePrefab = configDatabasePrefab;
+        editor.levelPrefab = Prefab<Level>("Level");
+        Add<TerrainEditorCameraController>(root, "EditorCamera");
+        Add<TerrainEditorGuiController>(root, "EditorGui");
+        Add<TerrainEditorGuiPropertySelectController>(root, "PropertySelect");
+        root.SetActive(true);
+    }
+
+    /// <summary>A scene's canvas with its menu system: the screen layer, and the popup layer tagged "PopupMgr" holding every popup.</summary>
+    private static MenuSystem MenuRoot(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        root.AddComponent<Canvas>();
+        root.AddComponent<InputController>();
+        MenuSystem menu = root.AddComponent<MenuSystem>();
+        root.AddComponent<MenuController>().MenuSystem = menu;
+        menu.guiLayer = Add<PanelManager>(root, "GuiLayer");
+        menu.popupLayer = Add<PanelManager>(root, "PopupLayer");
+        menu.popupLayer.gameObject.tag = "PopupMgr";
+        menu.popupLayer.keepPanelsBelowOpen = true;
+        menu.popupLayer.screenPrefabs = new MenuPanel[PopupOrder.Length];
+        for (int i = 0; i < PopupOrder.Length; i++)
+        {
+            GameObject popup = new GameObject(PopupOrder[i].Name);
+            popup.SetActive(false);
+            popup.transform.SetParent(menu.popupLayer.transform, false);
+            menu.popupLayer.screenPrefabs[i] = (MenuPanel)popup.AddComponent(PopupOrder[i]);
+        }
+        menu.messagePopup = Popup<MessagePopup>(menu);
+        menu.messagePopup.buttons = new Button[2];
+        menu.messagePopup.buttonTexts = new Text[2];
+        for (int i = 0; i < 2; i++)
+        {
+            int index = i;
+            menu.messagePopup.buttons[i] = Add<Button>(menu.messagePopup.gameObject, "Button" + i);
+            menu.messagePopup.buttons[i].gameObject.AddComponent<Image>();
+            menu.messagePopup.buttons[i].onClick.AddListener(() => menu.messagePopup.ButtonPressed(index));
+            menu.messagePopup.buttonTexts[i] = Add<Text>(menu.messagePopup.buttons[i].gameObject, "Text");
+        }
+        menu.waitAdBlocker = Popup<WaitAdBlocker>(menu);
+        Add<ScreenTransition>(root, "ScreenTransition");
+        Add<RiseUp>(root, "RiseUp");
+        WaitingBlocker blocker = Add<WaitingBlocker>(root, "WaitingBlocker");
+        blocker.canvas = root.GetComponent<Canvas>();
+        blocker.waitingBlockerPopupPrefab = Popup<WaitingBlockerPopup>(menu);
+        return menu;
+    }
+
+    /// <summary>Coins that swapping the gift pack's offer costs.</summary>
+    public const int GiftPackSwapCost = 20;
+
+    private static ItemProduct GiftPackProduct(string id, float price, int coins)
+    {
+        return new ItemProduct { productId = id, productPrice = price, productCoin = coins, productDes = "GiftPack." + id };
+    }
+
+    private static T Popup<T>(MenuSystem menu) where T : MenuPanel
+    {
+        return (T)menu.popupLayer.screenPrefabs[Array.IndexOf(PopupOrder, typeof(T))];
+    }
+
+    private static T Add<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+}

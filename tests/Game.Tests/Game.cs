@@ -1,0 +1,24 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>Starts the program as the example does, and reads its screens.</summary>
+public static class Game
+{
+    public static void Start()
+    {
+        new GameObject("Start").AddComponent<GameStart>();
+        EngineLoop.Step(2);
+    }
+
+    public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    public static MenuSystem Menu => MenuController.Instance.MenuSystem;
+
+    public static MenuPanel Screen => Menu.guiLayer.CurrentlyOpen;
+
+    public static MenuPanel Popup => Menu.popupLayer.CurrentlyOpen;
+
+    public static string Texts(Component panel) =>
+        string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
+}
