@@ -36,20 +36,20 @@ public partial class GameStart
 
         MainMenuGui main = Add<MainMenuGui>(gui.gameObject, "MainMenu");
         LevelSelectGui levelSelect = Add<LevelSelectGui>(gui.gameObject, "LevelSelect");
-        StoreGui store = Add<StoreGui>(gui.gameObject, "Store");
-        CharacterSelectGui characterSelect = Add<CharacterSelectGui>(gui.gameObject, "CharacterSelect");
+        StoreGui store = Screen<StoreGui>(gui, "Store");
+        CharacterSelectGui characterSelect = Screen<CharacterSelectGui>(gui, "CharacterSelect");
         characterSelect.characterNameText = Add<Text>(characterSelect.gameObject, "Name");
         characterSelect.characterNameText.gameObject.AddComponent<CharacterTextSwitchToChineese>();
         characterSelect.scrollRectSnapComponent = Add<ScrollRectSnap>(characterSelect.gameObject, "Characters");
         characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
         characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
-        Add<DifficutlySelectGui>(gui.gameObject, "DifficultySelect");
-        GiftGui gift = Add<GiftGui>(gui.gameObject, "Gift");
-        GiftGui gift1 = Add<GiftGui>(gui.gameObject, "Gift1");
-        GiftGui gift2 = Add<GiftGui>(gui.gameObject, "Gift2");
-        GiftPackGui giftPack = Add<GiftPackGui>(gui.gameObject, "GiftPack");
-        OneArmGui oneArm = Add<OneArmGui>(gui.gameObject, "OneArm");
-        SignInGui signIn = Add<SignInGui>(gui.gameObject, "SignIn");
+        Screen<DifficutlySelectGui>(gui, "DifficultySelect");
+        GiftGui gift = Screen<GiftGui>(gui, "Gift");
+        GiftGui gift1 = Screen<GiftGui>(gui, "Gift1");
+        GiftGui gift2 = Screen<GiftGui>(gui, "Gift2");
+        GiftPackGui giftPack = Screen<GiftPackGui>(gui, "GiftPack");
+        OneArmGui oneArm = Screen<OneArmGui>(gui, "OneArm");
+        SignInGui signIn = Screen<SignInGui>(gui, "SignIn");
         signIn.signInUnitList = new System.Collections.Generic.List<SignInUnit>();
         for (int day = 0; day < 7; day++)
         {
@@ -68,10 +68,10 @@ public partial class GameStart
             GiftPackProduct("svBulb_0", 6f, 0), GiftPackProduct("svBurden_0", 6f, 0), GiftPackProduct("svPlazma_0", 6f, 0),
             GiftPackProduct("svSirius_0", 6f, 0), GiftPackProduct("svSpeedy_0", 6f, 0),
         };
-        ArtSignInGui artSignIn = Add<ArtSignInGui>(gui.gameObject, "ArtSignIn");
-        WatiGui wait = Add<WatiGui>(gui.gameObject, "Wait");
-        Add<CloudSaveGui>(gui.gameObject, "CloudSave");
-        Add<LeaderboardGui>(gui.gameObject, "Leaderboard");
+        ArtSignInGui artSignIn = Screen<ArtSignInGui>(gui, "ArtSignIn");
+        WatiGui wait = Screen<WatiGui>(gui, "Wait");
+        Screen<CloudSaveGui>(gui, "CloudSave");
+        Screen<LeaderboardGui>(gui, "Leaderboard");
 
         main.levelSelectPanel = levelSelect;
         main.shopPanel = store;
@@ -115,6 +115,7 @@ public partial class GameStart
         PanelManager gui = menu.guiLayer;
 
         GameController game = Add<GameController>(root, "GameController");
+        game.transform.SetAsFirstSibling();
         game.levelController = Add<LevelController>(game.gameObject, "LevelController");
         game.levelController.level = Add<Level>(game.levelController.gameObject, "Level");
         game.ballController = Add<BallController>(game.gameObject, "BallController");
@@ -122,12 +123,22 @@ public partial class GameStart
         game.playStatsController = Add<PlayStatsController>(game.gameObject, "PlayStats");
         game.inputController = root.GetComponent<InputController>();
 
-        IngameGui ingame = Add<IngameGui>(gui.gameObject, "Ingame");
-        ResultsGui results = Add<ResultsGui>(gui.gameObject, "Results");
+        IngameGui ingame = Screen<IngameGui>(gui, "Ingame");
+        GameObject shieldIcon = new GameObject("ShieldIcon");
+        shieldIcon.transform.SetParent(ingame.transform, false);
+        shieldIcon.SetActive(false);
+        ingame.shield = Add<Text>(shieldIcon, "Shield");
+        ingame.coinsProgress = new GameObject("CoinsProgress");
+        ingame.coinsProgress.transform.SetParent(ingame.transform, false);
+        Add<Image>(ingame.coinsProgress, "CoinIcon");
+        ingame.playButton = Add<IngameMenuButton>(ingame.gameObject, "PlayButton");
+        ingame.playButton.gameObject.AddComponent<Button>();
+        game.percentInBackground = Add<BigPercent>(root, "PercentInBackground");
+        ResultsGui results = Screen<ResultsGui>(gui, "Results");
         results.comingSoonPopup = Popup<ComingSoonPopup>(menu);
         results.packLockedPopup = Popup<PackLockedPopup>(menu);
         results.messagePopup = menu.messagePopup;
-        Add<SlotmachineGui>(gui.gameObject, "Slotmachine");
+        Screen<SlotmachineGui>(gui, "Slotmachine");
         GameGuiController gameGui = Add<GameGuiController>(root, "GameGui");
         gameGui.resultsPanel = results;
         Add<GamePopupStatus>(root, "GamePopupStatus").gamePopmgr = menu.popupLayer;
@@ -207,6 +218,15 @@ public partial class GameStart
     private static T Popup<T>(MenuSystem menu) where T : MenuPanel
     {
         return (T)menu.popupLayer.screenPrefabs[Array.IndexOf(PopupOrder, typeof(T))];
+    }
+
+    /// <summary>A screen of the layer, inactive until the layer opens it.</summary>
+    private static T Screen<T>(PanelManager layer, string name) where T : MenuPanel
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(layer.transform, false);
+        return go.AddComponent<T>();
     }
 
     private static T Add<T>(GameObject parent, string name) where T : Component
