@@ -67,6 +67,8 @@ public static class Program
                     string texts = string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
                     Console.WriteLine("[" + panel.GetType().Name + "] " + texts);
                 }
-        for (; errorsShown < Debug.errors.Count; errorsShown++) Console.WriteLine("error: " + string.Join(" ", Debug.errors[errorsShown].Split('\n').Take(3)));
+        foreach (var error in Debug.errors.Skip(errorsShown).Select(e => string.Join(" ", e.Split('\n').Take(3))).GroupBy(e => e))
+            Console.WriteLine("error" + (error.Count() > 1 ? " (" + error.Count() + " times)" : "") + ": " + error.Key);
+        errorsShown = Debug.errors.Count;
     }
 }

@@ -73,6 +73,10 @@ public partial class GameStart
         Screen<CloudSaveGui>(gui, "CloudSave");
         Screen<LeaderboardGui>(gui, "Leaderboard");
 
+        levelSelect.gameObject.AddComponent<AudioSource>();
+        levelSelect.levelGrid = Add<LevelGrid>(levelSelect.gameObject, "LevelGrid");
+        levelSelect.levelGrid.levelButtonprefab = Prefab<LevelButton>("LevelButton");
+        levelSelect.levelGrid.levelButtonprefab.gameObject.AddComponent<Button>();
         main.levelSelectPanel = levelSelect;
         main.shopPanel = store;
         main.giftPanel = gift;
@@ -135,6 +139,14 @@ public partial class GameStart
         ingame.playButton.gameObject.AddComponent<Button>();
         game.percentInBackground = Add<BigPercent>(root, "PercentInBackground");
         ResultsGui results = Screen<ResultsGui>(gui, "Results");
+        results.progressBar = Add<ProgressBar>(results.gameObject, "ProgressBar");
+        results.progressBar.starSliders = new Slider[3];
+        results.progressBar.starFullImages = new Image[3];
+        for (int star = 0; star < 3; star++)
+        {
+            results.progressBar.starSliders[star] = Add<Slider>(results.progressBar.gameObject, "StarSlider" + star);
+            results.progressBar.starFullImages[star] = Add<Image>(results.progressBar.gameObject, "StarFull" + star);
+        }
         results.comingSoonPopup = Popup<ComingSoonPopup>(menu);
         results.packLockedPopup = Popup<PackLockedPopup>(menu);
         results.messagePopup = menu.messagePopup;
@@ -154,13 +166,12 @@ public partial class GameStart
     {
         GameObject root = new GameObject("Editor");
         root.SetActive(false);
-        Add<Camera>(root, "Camera");
+        Add<Camera>(root, "Camera").gameObject.AddComponent<TerrainEditorCameraController>();
         Add<TerrainEditorPanelController>(root, "Panel");
         TerrainEditorController editor = Add<TerrainEditorController>(root, "TerrainEditor");
         editor.databasePrefab = databasePrefab;
         editor.configDatabasePrefab = configDatabasePrefab;
         editor.levelPrefab = Prefab<Level>("Level");
-        Add<TerrainEditorCameraController>(root, "EditorCamera");
         Add<TerrainEditorGuiController>(root, "EditorGui");
         Add<TerrainEditorGuiPropertySelectController>(root, "PropertySelect");
         root.SetActive(true);
