@@ -1,6 +1,7 @@
 // The engine's part, no more: adds the start component to a new GameObject, steps frames and runs typed
 // commands, one a line (from the arguments, else from standard input):
-//   Type.Method [argument]   calls that handler on the scene's object of that type, as a button would
+//   Type.Method [argument]   calls that handler on the scene's object of that type, as a button would;
+//                            the argument is an int or string, or a type naming a scene object
 //   wait SECONDS             runs that many seconds of frames
 // After each command it prints the open panels and the text of their Text fields, and the errors logged.
 using System;
@@ -49,11 +50,20 @@ public static class Program
         MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
         if (method == null) return "no handler " + parts[0];
-        object[] values = parts.Length > 1 ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : new object[0];
+        object[] values = parts.Length > 1 ? new[] { Argument(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
         try { method.Invoke(target, values); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
         EngineLoop.Step(2);
         return "ok";
+    }
+
+    /// <summary>An int or string as typed; for a scene object, the scene's object of the named type.</summary>
+    private static object Argument(string text, Type type)
+    {
+        if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        Type named = typeof(GameStart).Assembly.GetType(text);
+        return named == null ? null : Resources.FindObjectsOfTypeAll(named).FirstOrDefault();
     }
 
     private static int errorsShown;

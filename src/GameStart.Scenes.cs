@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -42,6 +44,7 @@ public partial class GameStart
         characterSelect.characterNameText.gameObject.AddComponent<CharacterTextSwitchToChineese>();
         characterSelect.scrollRectSnapComponent = Add<ScrollRectSnap>(characterSelect.gameObject, "Characters");
         characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
+        characterSelect.scrollRectSnapComponent.enabled = false;
         characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
         Screen<DifficutlySelectGui>(gui, "DifficultySelect");
         GiftGui gift = Screen<GiftGui>(gui, "Gift");
@@ -92,6 +95,10 @@ public partial class GameStart
         levelSelect.levelpackLockedPopup = Popup<PackLockedPopup>(menu);
         levelSelect.comingSoonPopup = Popup<ComingSoonPopup>(menu);
         store.messagePopup = menu.messagePopup;
+        store.storeScroll = Add<ScrollRect>(store.gameObject, "Scroll");
+        store.storeScroll.gameObject.AddComponent<ScrollViewGradient>();
+        store.storeItemParent = store.storeScroll.transform;
+        store.storeItems = StoreProducts.Select(p => StoreItemPrefab(p.Key, p.Value)).ToArray();
         characterSelect.messagePopup1 = Popup<MessagePopup_1>(menu);
         characterSelect.messagePopup2 = Popup<MessagePopup_2>(menu);
         characterSelect.backPanel = main;
@@ -218,6 +225,46 @@ public partial class GameStart
         return menu;
     }
 
+    /// <summary>The store's products, in order, with their full price in yuan.</summary>
+    public static readonly Dictionary<Products, int> StoreProducts = new Dictionary<Products, int>
+    {
+        { Products.SmallCoinPack, 6 }, { Products.MediumCoinPack, 12 }, { Products.LargeCoinPack, 18 },
+        { Products.UnlockPack2, 6 }, { Products.UnlockPack3, 6 }, { Products.UnlockAll, 12 }, { Products.RemoveAds, 12 },
+        { Products.FreeCheckpoints, 6 }, { Products.PermanentShield, 12 }, { Products.UnlockCharacter12, 18 },
+        { Products.UnlockAllCharacter, 30 },
+    };
+
+    /// <summary>
+    /// A store item: one detail per ProductRate, in that order. A discount rate sells the product's
+    /// D90, D80 or D70 variant where there is one, at 90, 80 or 70 percent; half price sells the
+    /// product itself at half.
+    /// </summary>
+    private static StoreItem StoreItemPrefab(Products product, int price)
+    {
+        StoreItem item = Prefab<StoreItem>(product.ToString());
+        item.productToBuy = product;
+        item.countTag = Add<DiscountTag>(item.gameObject, "CountTag");
+        Add<Text>(item.countTag.gameObject, "Text");
+        item.countTag.gameObject.SetActive(false);
+        item.enabledPlatformTypes = new List<EnabledPlatformTypes> { EnabledPlatformTypes.Android, EnabledPlatformTypes.Editor };
+        item.storeItemDetailList = new List<StoreItemDetail>();
+        foreach (ProductRate rate in Enum.GetValues(typeof(ProductRate)))
+        {
+            float share = rate == ProductRate.per90 ? 0.9f : rate == ProductRate.per80 ? 0.8f : rate == ProductRate.per70 ? 0.7f : rate == ProductRate.HalfPrice ? 0.5f : 1f;
+            Products variant;
+            string prefix = rate == ProductRate.per90 ? "D90_" : rate == ProductRate.per80 ? "D80_" : rate == ProductRate.per70 ? "D70_" : "";
+            if (!Enum.TryParse(prefix + product, out variant))
+            {
+                variant = product;
+            }
+            item.storeItemDetailList.Add(new StoreItemDetail
+            {
+                rate = rate, product = variant, price = (price * share).ToString("0.#", System.Globalization.CultureInfo.InvariantCulture), showTag = share < 1f,
+            });
+        }
+        return item;
+    }
+
     /// <summary>Coins that swapping the gift pack's offer costs.</summary>
     public const int GiftPackSwapCost = 20;
 
@@ -231,13 +278,10 @@ public partial class GameStart
         return (T)menu.popupLayer.screenPrefabs[Array.IndexOf(PopupOrder, typeof(T))];
     }
 
-    /// <summary>A screen of the layer, inactive until the layer opens it.</summary>
+    /// <summary>A screen of the layer: active (its Start runs with the scene) and closed until the layer opens it.</summary>
     private static T Screen<T>(PanelManager layer, string name) where T : MenuPanel
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.SetParent(layer.transform, false);
-        return go.AddComponent<T>();
+        return Add<T>(layer.gameObject, name);
     }
 
     private static T Add<T>(GameObject parent, string name) where T : Component

@@ -94,6 +94,9 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
+        /// <summary>Every scene object of the type, active or not.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindObjects(type, true).ToArray();
+
         public static Object Load(string path, Type type)
         {
             string file = Directory.Exists(Folder)
