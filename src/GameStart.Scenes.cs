@@ -231,7 +231,7 @@ public partial class GameStart
         { Products.SmallCoinPack, 6 }, { Products.MediumCoinPack, 12 }, { Products.LargeCoinPack, 18 },
         { Products.UnlockPack2, 6 }, { Products.UnlockPack3, 6 }, { Products.UnlockAll, 12 }, { Products.RemoveAds, 12 },
         { Products.FreeCheckpoints, 6 }, { Products.PermanentShield, 12 }, { Products.UnlockCharacter12, 18 },
-        { Products.UnlockAllCharacter, 30 },
+        { Products.UnlockAllCharacter, 30 }, { Products.OneMonthNoAd, 6 },
     };
 
     /// <summary>
@@ -246,6 +246,10 @@ public partial class GameStart
         item.countTag = Add<DiscountTag>(item.gameObject, "CountTag");
         Add<Text>(item.countTag.gameObject, "Text");
         item.countTag.gameObject.SetActive(false);
+        if (product == Products.OneMonthNoAd)
+        {
+            item.gameObject.AddComponent<OneMonthTip>();
+        }
         item.enabledPlatformTypes = new List<EnabledPlatformTypes> { EnabledPlatformTypes.Android, EnabledPlatformTypes.Editor };
         item.storeItemDetailList = new List<StoreItemDetail>();
         foreach (ProductRate rate in Enum.GetValues(typeof(ProductRate)))

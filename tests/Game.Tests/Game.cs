@@ -22,3 +22,13 @@ public static class Game
     public static string Texts(Component panel) =>
         string.Join(" | ", panel.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0));
 }
+
+public static class Device
+{
+    /// <summary>A callback of the Android device to the game's plug-in object, as UnitySendMessage delivers it.</summary>
+    public static void Send(string method, string value)
+    {
+        Plugin_Miririo.Instance.gameObject.SendMessage(method, value);
+        EngineLoop.Step();
+    }
+}
