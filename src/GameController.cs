@@ -37,6 +37,8 @@ public class GameController : MonoBehaviour
 
 	public GameState state = GameState.MENU;
 
+	private bool paused;
+
 	public Action onInitialized = delegate { };
 
 	public Action onGameStarted = delegate { };
@@ -100,11 +102,17 @@ public class GameController : MonoBehaviour
 
 	public void StartGame()
 	{
-		if (state == GameState.Playing)
+		if (state != GameState.MENU)
 		{
 			return;
 		}
 		state = GameState.Playing;
+		if (paused)
+		{
+			paused = false;
+			ballController.StartRolling();
+			return;
+		}
 		if (IsNormalStage)
 		{
 			SaveManager.Instance.IncrementNumberOfTries(stageData.levelPackNumber, stageData.levelNumber);
@@ -124,7 +132,7 @@ public class GameController : MonoBehaviour
 		onGameStarted();
 	}
 
-	/// <summary>Stops the ball; StartGame goes on from where it stopped.</summary>
+	/// <summary>Stops the ball and opens the in-game screen again; StartGame goes on from where it stopped.</summary>
 	public void PauseGame()
 	{
 		if (state != GameState.Playing)
@@ -132,7 +140,9 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		state = GameState.MENU;
+		paused = true;
 		ballController.StopRolling();
+		MenuController.Instance.MenuSystem.guiLayer.CurrentlyOpen.OnOpened(null);
 	}
 
 	public void FinishGame()

@@ -46,7 +46,15 @@ public partial class GameStart
         characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
         characterSelect.scrollRectSnapComponent.enabled = false;
         characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
-        Screen<DifficutlySelectGui>(gui, "DifficultySelect");
+        DifficutlySelectGui difficultySelect = Screen<DifficutlySelectGui>(gui, "DifficultySelect");
+        difficultySelect.btnList = new List<DifficultyChangeButton>();
+        foreach (DailyChallengeDifficulty difficulty in new[] { DailyChallengeDifficulty.Easy, DailyChallengeDifficulty.Medium, DailyChallengeDifficulty.Hard })
+        {
+            DifficultyChangeButton button = Add<DifficultyChangeButton>(difficultySelect.gameObject, difficulty.ToString());
+            button.Difficulty = difficulty;
+            button.SelectedBtn = button.gameObject.AddComponent<Button>();
+            difficultySelect.btnList.Add(button);
+        }
         GiftGui gift = Screen<GiftGui>(gui, "Gift");
         GiftGui gift1 = Screen<GiftGui>(gui, "Gift1");
         GiftGui gift2 = Screen<GiftGui>(gui, "Gift2");
@@ -105,6 +113,15 @@ public partial class GameStart
         characterSelect.slotmachineCoinPopup = Popup<NotEnoughCoinsPopup>(menu);
 
         Add<CheckTutorialStatus>(root, "CheckTutorialStatus").panelManager = menu.popupLayer;
+        DailyChallengeSetupGui dailySetup = Add<DailyChallengeSetupGui>(root, "DailyChallengeSetup");
+        dailySetup.easySlider = Add<Slider>(dailySetup.gameObject, "EasySlider");
+        dailySetup.mediumSlider = Add<Slider>(dailySetup.gameObject, "MediumSlider");
+        dailySetup.hardSlider = Add<Slider>(dailySetup.gameObject, "HardSlider");
+        foreach (Slider slider in new[] { dailySetup.easySlider, dailySetup.mediumSlider, dailySetup.hardSlider })
+        {
+            slider.maxValue = 10f;
+            slider.value = 1f;
+        }
         Add<DebugOptionsGui>(root, "DebugOptions");
         Add<DebugVoiceMakerGui>(root, "DebugVoiceMaker");
 
@@ -142,6 +159,16 @@ public partial class GameStart
         ingame.coinsProgress = new GameObject("CoinsProgress");
         ingame.coinsProgress.transform.SetParent(ingame.transform, false);
         Add<Image>(ingame.coinsProgress, "CoinIcon");
+        ingame.shieldPanel = new GameObject("ShieldPanel");
+        ingame.shieldPanel.transform.SetParent(ingame.transform, false);
+        foreach (int[] pack in ShieldPacks)
+        {
+            ShieldToggleGraphics shieldPack = Add<ShieldToggleGraphics>(ingame.shieldPanel, "Shields" + pack[0]);
+            shieldPack.shieldValue = pack[0];
+            shieldPack.coinValue = pack[1];
+            shieldPack.toggle = shieldPack.gameObject.AddComponent<Toggle>();
+            ingame.shields.Add(shieldPack.toggle);
+        }
         ingame.playButton = Add<IngameMenuButton>(ingame.gameObject, "PlayButton");
         ingame.playButton.gameObject.AddComponent<Button>();
         game.percentInBackground = Add<BigPercent>(root, "PercentInBackground");
@@ -268,6 +295,9 @@ public partial class GameStart
         }
         return item;
     }
+
+    /// <summary>The shield packs offered before a stage: shields, and their price in coins.</summary>
+    public static readonly int[][] ShieldPacks = { new[] { 1, 10 }, new[] { 3, 25 } };
 
     /// <summary>Coins that swapping the gift pack's offer costs.</summary>
     public const int GiftPackSwapCost = 20;

@@ -5,8 +5,10 @@ using UnityEngine.UI;
 /// <summary>Starts the program as the example does, and reads its screens.</summary>
 public static class Game
 {
+    /// <summary>A new run of the program on the same data folder.</summary>
     public static void Start()
     {
+        EngineLoop.Reset();
         new GameObject("Start").AddComponent<GameStart>();
         EngineLoop.Step(2);
     }

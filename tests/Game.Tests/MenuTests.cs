@@ -11,7 +11,6 @@ public class MenuTests : TestScene
         SaveManager.Instance.AddCoinsOutsideOfStage(70);
         SaveManager.Instance.BallKilledOnDaily(DailyChallengeDifficulty.Easy, new Position(5, 0), 42);
         SaveManager.Instance.ExpandSave_Set_cnActivitySignInDay(3);
-        EngineLoop.Reset();
         Game.Start();
 
         MainMenuGui main = Game.Find<MainMenuGui>();

@@ -7,9 +7,7 @@ public class SaveTests : TestScene
 {
     private static SaveManager Start()
     {
-        EngineLoop.Reset();
-        new GameObject("Start").AddComponent<GameStart>();
-        EngineLoop.Step();
+        Game.Start();
         return SaveManager.Instance;
     }
 
