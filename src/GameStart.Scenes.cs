@@ -56,10 +56,26 @@ public partial class GameStart
             difficultySelect.btnList.Add(button);
         }
         GiftGui gift = Screen<GiftGui>(gui, "Gift");
-        GiftGui gift1 = Screen<GiftGui>(gui, "Gift1");
-        GiftGui gift2 = Screen<GiftGui>(gui, "Gift2");
         GiftPackGui giftPack = Screen<GiftPackGui>(gui, "GiftPack");
         OneArmGui oneArm = Screen<OneArmGui>(gui, "OneArm");
+        oneArm.oneAramMachine = Add<OneArmMachine>(oneArm.gameObject, "Machine");
+        OneArmMachine machine = oneArm.oneAramMachine;
+        machine.b0_btn = Add<Button>(machine.gameObject, "FreeSpin");
+        machine.b1_btn = Add<Button>(machine.gameObject, "PaidSpin");
+        machine.handler = Add<OneArmHandler>(machine.gameObject, "Handler");
+        machine.handler.myMachine = machine;
+        machine.handler.gain_btn = Add<Button>(machine.handler.gameObject, "Gain");
+        machine.handler.stop_btn = Add<Button>(machine.handler.gameObject, "Stop");
+        for (int reel = 0; reel < 3; reel++)
+        {
+            OneArmSlot slot = Add<OneArmSlot>(machine.handler.gameObject, "Reel" + reel);
+            ((RectTransform)slot.transform).sizeDelta = new Vector2(100f, 300f);
+            for (int prize = 0; prize < 6; prize++)
+            {
+                Add<OneArmContent>(slot.gameObject, "Prize" + prize).id = prize;
+            }
+        }
+        machine.handler.gameObject.SetActive(false);
         SignInGui signIn = Screen<SignInGui>(gui, "SignIn");
         signIn.signInUnitList = new System.Collections.Generic.List<SignInUnit>();
         for (int day = 0; day < 7; day++)
@@ -76,10 +92,22 @@ public partial class GameStart
         giftPack.data.productList = new System.Collections.Generic.List<ItemProduct>
         {
             GiftPackProduct("svCoin1200", 30f, 1200), GiftPackProduct("svCoin0800", 18f, 800), GiftPackProduct("svCoin0400", 12f, 400),
-            GiftPackProduct("svBulb_0", 6f, 0), GiftPackProduct("svBurden_0", 6f, 0), GiftPackProduct("svPlazma_0", 6f, 0),
-            GiftPackProduct("svSirius_0", 6f, 0), GiftPackProduct("svSpeedy_0", 6f, 0),
+            GiftPackProduct("svBulb_0", 6f, -1), GiftPackProduct("svBurden_0", 6f, -1), GiftPackProduct("svPlazma_0", 6f, -1),
+            GiftPackProduct("svSirius_0", 6f, -1), GiftPackProduct("svSpeedy_0", 6f, -1),
         };
         ArtSignInGui artSignIn = Screen<ArtSignInGui>(gui, "ArtSignIn");
+        artSignIn.slotList = new List<SignInSlot>();
+        for (int day = 1; day <= 7; day++)
+        {
+            SignInSlot slot = Add<SignInSlot>(artSignIn.gameObject, "Slot" + day);
+            slot.Id = day;
+            slot.showList = new[] { new GameObject("Unsigned"), new GameObject("Signed") };
+            foreach (GameObject shown in slot.showList)
+            {
+                shown.transform.SetParent(slot.transform, false);
+            }
+            artSignIn.slotList.Add(slot);
+        }
         WatiGui wait = Screen<WatiGui>(gui, "Wait");
         Screen<CloudSaveGui>(gui, "CloudSave");
         Screen<LeaderboardGui>(gui, "Leaderboard");
@@ -91,8 +119,8 @@ public partial class GameStart
         main.levelSelectPanel = levelSelect;
         main.shopPanel = store;
         main.giftPanel = gift;
-        main.giftPanel_1 = gift1;
-        main.giftPanel_2 = gift2;
+        main.giftPanel_1 = gift;
+        main.giftPanel_2 = gift;
         main.lotteryPanel = oneArm;
         main.giftPackPanel = giftPack;
         main.oneArmPanel = oneArm;

@@ -1,0 +1,98 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PopupTests : TestScene
+{
+    private static T OpenPopup<T>() where T : MenuPanel
+    {
+        T popup = Game.Menu.popupLayer.screenPrefabs.OfType<T>().First();
+        Game.Menu.popupLayer.OpenPanel(popup);
+        EngineLoop.Step();
+        return popup;
+    }
+
+    [Fact]
+    public void RewardPopupsGrantOrAskTheDeviceAndCloseThroughThePopupLayer()
+    {
+        Game.Start();
+        Game.Menu.popupLayer.CloseCurrent();
+
+        FreeRewardPopup free = OpenPopup<FreeRewardPopup>();
+        free.actionBtn.Press();
+        Assert.Equal(70, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(1, SaveManager.Instance.GetPlayerNextLevelShieldCount());
+        Assert.Null(Game.Popup);
+
+        PaymentRewardPopup payment = OpenPopup<PaymentRewardPopup>();
+        payment.actionBtn.Press();
+        Assert.EndsWith("purchaseProduct(PaymentReward)", AndroidJavaObject.Calls.Last());
+        Assert.Same(payment, Game.Popup);
+        Device.Send("BuySuccess", "PaymentReward");
+        Assert.Equal(270, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(3, SaveManager.Instance.GetPlayerNextLevelShieldCount());
+        payment.closeBtn.Press();
+        Assert.Null(Game.Popup);
+
+        OpenPopup<BlindPopup>().BuyBlindBox();
+        Assert.EndsWith("purchaseProduct(OneMonthNoAd)", AndroidJavaObject.Calls.Last());
+        OpenPopup<MessagePopup_1>().ChenkPoint();
+        Assert.EndsWith("purchaseProduct(FreeCheckpoints)", AndroidJavaObject.Calls.Last());
+        Assert.Equal(2, Game.Menu.popupLayer.OpenPanels.Count);
+    }
+
+    [Fact]
+    public void TheWaitingBlockerCoversTheScreenUntilHiddenAndTheWaitScreenReturnsToTheMenu()
+    {
+        Game.Start();
+        WaitingBlocker.Instance.ShowWaitingBlocker();
+        Assert.True(WaitingBlocker.Instance.IsWaiting);
+        WaitingBlocker.Instance.HideWaitingBlocker();
+        Assert.False(WaitingBlocker.Instance.IsWaiting);
+
+        MainMenuGui main = Game.Find<MainMenuGui>();
+        main.CloseThenOpen();
+        Assert.IsType<WatiGui>(Game.Screen);
+        ((WatiGui)Game.Screen).GoMainMenu();
+        Assert.Same(main, Game.Screen);
+    }
+
+    [Fact]
+    public void TheOneMonthPassShowsItsExpiryThirtyDaysAfterThePurchase()
+    {
+        Game.Start();
+        SaveManager.Instance.ExpandSave_Set_LastBuyGoods(new System.DateTime(2026, 3, 5));
+        OneMonthTip tip = new GameObject("Tip").AddComponent<OneMonthTip>();
+        EngineLoop.Step();
+        tip.Show();
+        Assert.Equal("到期时间:4月4日", tip.timeTipText.text);
+    }
+
+    [Fact]
+    public void AStageGiftPopupComesOnlyTheFirstTimeTheStageIsWon()
+    {
+        Game.Start();
+        SaveManager.Instance.RegisterTutorialCompleted();
+        for (int run = 0; run < 2; run++)
+        {
+            Game.Find<MainMenuGui>().ButtonPlayPressed();
+            Game.Find<LevelSelectGui>().LoadSelectedLevel();
+            EngineLoop.Run(3);
+            Game.Find<IngameGui>().OneShield();
+            Game.Find<IngameGui>().ButtonPlayGame();
+            GameController.Instance.FinishGame();
+            EngineLoop.Run(2);
+            if (run == 0)
+            {
+                Assert.IsType<FreeRewardPopup>(Game.Popup);
+                Game.Popup.ButtonCloseCurrentPopup();
+            }
+            else
+            {
+                Assert.Null(Game.Popup);
+            }
+            Game.Find<ResultsGui>().ButtonReturnToMainMenu();
+            EngineLoop.Run(3);
+        }
+    }
+}

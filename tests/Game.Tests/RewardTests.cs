@@ -1,0 +1,137 @@
+using System.Linq;
+using ElmeTia;
+using UnityEngine;
+using Xunit;
+
+public class RewardTests : TestScene
+{
+    private static T Open<T>() where T : MenuPanel
+    {
+        Game.Menu.popupLayer.CloseCurrent();
+        T panel = Game.Find<T>();
+        Game.Find<MainMenuGui>().ButtonOpenScreen(panel);
+        EngineLoop.Run(1);
+        return panel;
+    }
+
+    [Fact]
+    public void SignInShowsTheDaysSignedAndCannotSignOutsideTheActivity()
+    {
+        Game.Start();
+        SaveManager.Instance.ExpandSave_Set_cnActivitySignInDay(3);
+        Game.Start();
+        Game.Find<MainMenuGui>().ButtonToSignIn();
+        EngineLoop.Run(1);
+        SignInGui signIn = Game.Find<SignInGui>();
+        Assert.Same(signIn, Game.Screen);
+        Assert.Equal(new[] { true, true, true, false, false, false, false }, signIn.signInUnitList.Select(u => u.isGot));
+        Assert.False(signIn.signInBtn.interactable);
+
+        signIn.signInBtn.Press();
+        EngineLoop.Run(1);
+        Assert.Equal(3, SaveManager.Instance.ExpandSave_Get_cnActivitySignInDay());
+        Assert.Equal(50, SaveManager.Instance.GetTotalCollectedCoins());
+
+        signIn.ButtonBackToPreviousScreen();
+        Game.Find<MainMenuGui>().ButtonToArtSignIn();
+        Assert.IsType<MainMenuGui>(Game.Screen);
+    }
+
+    [Fact]
+    public void AGiftIsPaidOnlyByTheDevicesCallbackAndTheGiftButtonGoesWhenAllThreeAreBought()
+    {
+        Game.Start();
+        GiftGui gift = Open<GiftGui>();
+        gift.BuyGift();
+        Assert.EndsWith("purchaseProduct(CoinGift)", AndroidJavaObject.Calls.Last());
+        Assert.Equal(50, SaveManager.Instance.GetTotalCollectedCoins());
+
+        Device.Send("BuySuccess", "CoinGift");
+        Assert.Equal(1050, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.IsType<MainMenuGui>(Game.Screen);
+        Device.Send("BuySuccess", "FreeCheckpointsGift");
+        Device.Send("BuySuccess", "PermanentShieldGift");
+        Assert.True(SaveManager.Instance.IsFreeCheckpointsGranted() && SaveManager.Instance.IsPermanentShield());
+
+        Game.Start();
+        Assert.False(Game.Find<MainMenuGui>().giftButton.activeSelf);
+    }
+
+    [Fact]
+    public void TheDailyGiftDrawPaysFiftyTheFirstTime()
+    {
+        Game.Start();
+        GiftGui gift = Open<GiftGui>();
+        gift.DayGift();
+        Game.Menu.messagePopup.ButtonPressed(0);
+        EngineLoop.Run(1.6f);
+        Assert.Equal(100, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(1, SaveManager.Instance.ExpandSave_Get_FirstDay());
+    }
+
+    [Fact]
+    public void TheGiftPackRotatesForCoinsAndSellsOutAfterTheDailyPurchases()
+    {
+        Game.Start();
+        GiftPackGui pack = Open<GiftPackGui>();
+        Assert.Equal("svCoin1200", pack.currentProduct.productId);
+        pack.changeBtn.Press();
+        Assert.Equal("svCoin0800", pack.currentProduct.productId);
+        Assert.Equal(30, SaveManager.Instance.GetTotalCollectedCoins());
+
+        pack.buyBtn.Press();
+        Assert.Equal(50 - GameStart.GiftPackSwapCost, SaveManager.Instance.GetTotalCollectedCoins());
+        Device.Send("BuySuccess", "svCoin0800");
+        Device.Send("BuySuccess", "svBulb_0");
+        Assert.Equal(830, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.True(SaveManager.Instance.HasOwnedCharacter(CharacterId.Bulb));
+        Assert.Null(pack.currentProduct);
+    }
+
+    [Fact]
+    public void TheSlotMachineGivesOneFreeSpinADayThenPaidSpinsAtRisingPrices()
+    {
+        Game.Start();
+        OneArmGui oneArm = Open<OneArmGui>();
+        OneArmMachine machine = oneArm.oneAramMachine;
+        machine.b0_btn.Press();
+        Assert.False(machine.b0_btn.interactable);
+        Assert.True(machine.handler.gameObject.activeSelf);
+        EngineLoop.Run(1);
+        machine.handler.stop_btn.Press();
+        EngineLoop.Run(8);
+        Assert.True(machine.handler.gain_btn.gameObject.activeSelf);
+        machine.handler.gain_btn.Press();
+        int afterFree = SaveManager.Instance.GetTotalCollectedCoins();
+        Assert.True(afterFree > 50 || SaveManager.Instance.GetPlayerNextLevelShieldCount() == 3 || SaveManager.Instance.HasOwnedCharacter(CharacterId.Ox) || SaveManager.Instance.HasOwnedCharacter(CharacterId.Mia));
+
+        SaveManager.Instance.ReduceCoins(afterFree);
+        machine.b1_btn.Press();
+        Assert.Equal(3, machine.ResidueDegree);
+        SaveManager.Instance.AddCoinsOutsideOfStage(45);
+        foreach (int price in new[] { 10, 15, 20 })
+        {
+            Assert.Equal(price, machine.CoinPerTime);
+            int before = SaveManager.Instance.GetTotalCollectedCoins();
+            machine.b1_btn.Press();
+            Assert.Equal(before - price, SaveManager.Instance.GetTotalCollectedCoins());
+            machine.handler.gameObject.SetActive(false);
+            EngineLoop.Step(2);
+        }
+        Assert.Equal(0, machine.ResidueDegree);
+        Assert.False(machine.b1_btn.interactable);
+    }
+
+    [Fact]
+    public void AGiftPoolDrawsByWeightAndGrantsTheDrawnGift()
+    {
+        int granted = -1;
+        GiftPool pool = new GiftPool();
+        pool.AddGiftUnit(new GiftUnit(0, () => granted = 0));
+        pool.AddGiftUnit(new GiftUnit(5, () => granted = 1));
+        pool.AssignGfitUnitRange();
+        Assert.Equal(1, pool.DoSelectGiftUnit());
+        pool.DoGainGiftUnit();
+        Assert.Equal(1, granted);
+    }
+}
