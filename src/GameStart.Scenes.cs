@@ -228,15 +228,22 @@ public partial class GameStart
     {
         GameObject root = new GameObject("Editor");
         root.SetActive(false);
-        Add<Camera>(root, "Camera").gameObject.AddComponent<TerrainEditorCameraController>();
-        Add<TerrainEditorPanelController>(root, "Panel");
+        Camera camera = Add<Camera>(root, "Camera");
+        camera.gameObject.AddComponent<TerrainEditorCameraController>();
+        TerrainEditorPanelController panel = Add<TerrainEditorPanelController>(root, "Panel");
+        panel.block = new GameObject("Block");
+        panel.block.transform.SetParent(panel.transform, false);
+        panel.block.transform.position = new Vector3(0f, EditorGuiEdge, 0f);
         TerrainEditorController editor = Add<TerrainEditorController>(root, "TerrainEditor");
+        editor.mainCamera = camera;
         editor.databasePrefab = databasePrefab;
         editor.configDatabasePrefab = configDatabasePrefab;
         editor.levelPrefab = Prefab<Level>("Level");
         Add<TerrainEditorGuiController>(root, "EditorGui");
         Add<TerrainEditorGuiPropertySelectController>(root, "PropertySelect");
         root.SetActive(true);
+        editor.level.Load(databasePrefab.levelPacks[0].levelResources[0]);
+        editor.level.Beautify();
     }
 
     /// <summary>A scene's canvas with its menu system: the screen layer, and the popup layer tagged "PopupMgr" holding every popup.</summary>
@@ -323,6 +330,9 @@ public partial class GameStart
         }
         return item;
     }
+
+    /// <summary>The editor's GUI covers the screen above this height of its camera's view (the view is 10 high).</summary>
+    public const float EditorGuiEdge = 3f;
 
     /// <summary>The shield packs offered before a stage: shields, and their price in coins.</summary>
     public static readonly int[][] ShieldPacks = { new[] { 1, 10 }, new[] { 3, 25 } };

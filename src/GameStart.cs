@@ -34,6 +34,7 @@ public partial class GameStart : MonoBehaviour
         saveManager.Init(saveDatabase, configDatabase);
         DailyEventController.Instance.ClearOldDailyChallengeProgress();
         saveManager.RegisterGameLaunch(DateTime.Now.ToBinary());
+        SmartLocalization.LanguageManager.Instance.ChangeLanguage(saveManager.GetLanguageCode());
 
         GameManager gameManager = Keep(new GameObject("GameManager").AddComponent<GameManager>());
         gameManager.enableAD = true;

@@ -88,6 +88,10 @@ public class Level : MonoBehaviour
 		ConfigDatabase.LevelConfig config = ConfigDatabase.Instance.levelConfig;
 		foreach (Tile tile in GetComponentsInChildren<Tile>(true))
 		{
+			if (tile.data == null)
+			{
+				continue;
+			}
 			tile.transform.localPosition = new Vector3(tile.data.position.index * config.tileWidth, tile.data.position.height * config.tileHeight, 0f);
 		}
 	}
