@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -126,34 +125,41 @@ namespace UnityEngine
         public static float dpi => 320f;
     }
 
-    /// <summary>A real HTTP GET, started at once; isDone waits (at most Timeout) for the answer.</summary>
+    /// <summary>A real HTTP GET, made (synchronously, at most Timeout) when the result is first asked for.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public static TimeSpan Timeout = TimeSpan.FromSeconds(10);
         private static readonly HttpClient client = new HttpClient { Timeout = Timeout };
-        private readonly Task<byte[]> request;
+        private byte[] result;
         private string errorText;
+        private bool done;
 
-        public WWW(string url)
-        {
-            this.url = url;
-            request = client.GetByteArrayAsync(url);
-        }
+        public WWW(string url) { this.url = url; }
 
         public string url { get; }
         public bool isDone
         {
             get
             {
-                try { request.Wait(Timeout); }
-                catch (AggregateException e) { errorText = e.InnerException?.Message ?? e.Message; }
-                if (!request.IsCompleted && errorText == null) errorText = "timed out";
+                if (done) return true;
+                done = true;
+                try
+                {
+                    using (var response = client.Send(new HttpRequestMessage(HttpMethod.Get, url)))
+                    using (var body = new MemoryStream())
+                    {
+                        response.EnsureSuccessStatusCode();
+                        response.Content.ReadAsStream().CopyTo(body);
+                        result = body.ToArray();
+                    }
+                }
+                catch (Exception e) { errorText = e.InnerException?.Message ?? e.Message; }
                 return true;
             }
         }
         public override bool keepWaiting => !isDone;
-        public string error => isDone && request.IsCompletedSuccessfully ? null : errorText;
-        public byte[] bytes => isDone && request.IsCompletedSuccessfully ? request.Result : new byte[0];
+        public string error => isDone ? errorText : null;
+        public byte[] bytes => isDone && result != null ? result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture
         {
