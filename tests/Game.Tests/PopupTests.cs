@@ -95,4 +95,32 @@ public class PopupTests : TestScene
             EngineLoop.Run(3);
         }
     }
+
+    [Fact]
+    public void WinningTheLastTutorialSectionOffersThePassTutorialGiftOnce()
+    {
+        Game.Start();
+        for (int section = 1; section < 4; section++)
+        {
+            SaveManager.Instance.TutorialEnded(section, new PlayStats(), true);
+        }
+        Game.Find<LevelSelectGui>().ButtonTutorialClicked();
+        EngineLoop.Run(2);
+        Assert.Equal(4, GameController.Instance.tutorialData.sectionNumber);
+        Game.Find<IngameGui>().ButtonPlayGame();
+        GameController.Instance.FinishGame();
+        EngineLoop.Step();
+
+        PassTutorialPopup pass = Assert.IsType<PassTutorialPopup>(Game.Popup);
+        Assert.True(SaveManager.Instance.IsTutorialCompleted());
+        Assert.Equal(1, CheckGameStatus.Instance.TutorialPanelStatus);
+        pass.freeGainBtn.Press();
+        pass.freeGainBtn.Press();
+        Assert.Equal(150, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(3, SaveManager.Instance.GetPlayerNextLevelShieldCount());
+        pass.closeBtn.Press();
+        Assert.True(pass.ConfirmPart.activeSelf);
+        pass.giveupBtn.Press();
+        Assert.Null(Game.Popup);
+    }
 }
