@@ -125,7 +125,8 @@ namespace UnityEngine
         public static float dpi => 320f;
     }
 
-    /// <summary>A real HTTP GET, made (synchronously, at most Timeout) when the result is first asked for.</summary>
+    /// <summary>A real HTTP GET, made (synchronously, at most Timeout) when the result is first asked for.
+    /// The setting GAME_WEB_HOST ("host:port") sends every request to that host of this machine instead.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public static TimeSpan Timeout = TimeSpan.FromSeconds(10);
@@ -145,7 +146,10 @@ namespace UnityEngine
                 done = true;
                 try
                 {
-                    using (var response = client.Send(new HttpRequestMessage(HttpMethod.Get, url)))
+                    string host = Environment.GetEnvironmentVariable("GAME_WEB_HOST");
+                    var address = new Uri(url);
+                    if (!string.IsNullOrEmpty(host)) address = new Uri("http://" + host + address.PathAndQuery);
+                    using (var response = client.Send(new HttpRequestMessage(HttpMethod.Get, address)))
                     using (var body = new MemoryStream())
                     {
                         response.EnsureSuccessStatusCode();
