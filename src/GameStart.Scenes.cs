@@ -36,16 +36,89 @@ public partial class GameStart
         GameObject root = menu.gameObject;
         PanelManager gui = menu.guiLayer;
 
-        MainMenuGui main = Add<MainMenuGui>(gui.gameObject, "MainMenu");
-        LevelSelectGui levelSelect = Add<LevelSelectGui>(gui.gameObject, "LevelSelect");
-        StoreGui store = Screen<StoreGui>(gui, "Store");
-        CharacterSelectGui characterSelect = Screen<CharacterSelectGui>(gui, "CharacterSelect");
+        MainMenuGui main = Screen<MainMenuGui>(gui, "MainMenu");
+        LevelSelectGui levelSelect = BuildLevelSelect(menu);
+        StoreGui store = BuildStore(menu);
+        BuildCharacterSelect(menu, main);
+        BuildDifficultySelect(gui);
+        GiftGui gift = Screen<GiftGui>(gui, "Gift");
+        GiftPackGui giftPack = BuildGiftPack(gui);
+        OneArmGui oneArm = BuildOneArm(gui);
+        SignInGui signIn = BuildSignIn(gui);
+        ArtSignInGui artSignIn = BuildArtSignIn(gui);
+        WatiGui wait = Screen<WatiGui>(gui, "Wait");
+        Screen<CloudSaveGui>(gui, "CloudSave");
+        Screen<LeaderboardGui>(gui, "Leaderboard");
+
+        main.levelSelectPanel = levelSelect;
+        main.shopPanel = store;
+        main.giftPanel = gift;
+        main.giftPanel_1 = gift;
+        main.giftPanel_2 = gift;
+        main.lotteryPanel = oneArm;
+        main.giftPackPanel = giftPack;
+        main.oneArmPanel = oneArm;
+        main.waitPanel = wait;
+        main.signInPanel = signIn;
+        main.artSignInPanel = artSignIn;
+        wait.mainMenu = main;
+
+        Add<CheckTutorialStatus>(root, "CheckTutorialStatus").panelManager = menu.popupLayer;
+        BuildDailyChallengeSetup(root);
+        Add<DebugOptionsGui>(root, "DebugOptions");
+        Add<DebugVoiceMakerGui>(root, "DebugVoiceMaker");
+
+        root.SetActive(true);
+        InputController.Instance.AddInputListener(main.backButton);
+        Hashtable data = SceneLoader.Data;
+        gui.OpenPanel(main, data);
+        if (data != null && Equals(data["openShop"], true))
+        {
+            gui.OpenPanel(store);
+        }
+    }
+
+    private static LevelSelectGui BuildLevelSelect(MenuSystem menu)
+    {
+        LevelSelectGui levelSelect = Screen<LevelSelectGui>(menu.guiLayer, "LevelSelect");
+        levelSelect.gameObject.AddComponent<AudioSource>();
+        levelSelect.levelGrid = Add<LevelGrid>(levelSelect.gameObject, "LevelGrid");
+        levelSelect.levelGrid.levelButtonprefab = Prefab<LevelButton>("LevelButton");
+        levelSelect.levelGrid.levelButtonprefab.gameObject.AddComponent<Button>();
+        levelSelect.levelpackLockedPopup = Popup<PackLockedPopup>(menu);
+        levelSelect.comingSoonPopup = Popup<ComingSoonPopup>(menu);
+        return levelSelect;
+    }
+
+    private static StoreGui BuildStore(MenuSystem menu)
+    {
+        StoreGui store = Screen<StoreGui>(menu.guiLayer, "Store");
+        store.messagePopup = menu.messagePopup;
+        store.storeScroll = Add<ScrollRect>(store.gameObject, "Scroll");
+        store.storeScroll.gameObject.AddComponent<ScrollViewGradient>();
+        store.storeItemParent = store.storeScroll.transform;
+        store.storeItems = StoreProducts.Select(p => StoreItemPrefab(p.Key, p.Value)).ToArray();
+        return store;
+    }
+
+    /// <summary>The character select screen; its snapping scroll starts disabled, until the characters are in it.</summary>
+    private static void BuildCharacterSelect(MenuSystem menu, MainMenuGui main)
+    {
+        CharacterSelectGui characterSelect = Screen<CharacterSelectGui>(menu.guiLayer, "CharacterSelect");
         characterSelect.characterNameText = Add<Text>(characterSelect.gameObject, "Name");
         characterSelect.characterNameText.gameObject.AddComponent<CharacterTextSwitchToChineese>();
         characterSelect.scrollRectSnapComponent = Add<ScrollRectSnap>(characterSelect.gameObject, "Characters");
         characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
         characterSelect.scrollRectSnapComponent.enabled = false;
         characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
+        characterSelect.messagePopup1 = Popup<MessagePopup_1>(menu);
+        characterSelect.messagePopup2 = Popup<MessagePopup_2>(menu);
+        characterSelect.backPanel = main;
+        characterSelect.slotmachineCoinPopup = Popup<NotEnoughCoinsPopup>(menu);
+    }
+
+    private static void BuildDifficultySelect(PanelManager gui)
+    {
         DifficutlySelectGui difficultySelect = Screen<DifficutlySelectGui>(gui, "DifficultySelect");
         difficultySelect.btnList = new List<DifficultyChangeButton>();
         foreach (DailyChallengeDifficulty difficulty in new[] { DailyChallengeDifficulty.Easy, DailyChallengeDifficulty.Medium, DailyChallengeDifficulty.Hard })
@@ -55,11 +128,27 @@ public partial class GameStart
             button.SelectedBtn = button.gameObject.AddComponent<Button>();
             difficultySelect.btnList.Add(button);
         }
-        GiftGui gift = Screen<GiftGui>(gui, "Gift");
+    }
+
+    private static GiftPackGui BuildGiftPack(PanelManager gui)
+    {
         GiftPackGui giftPack = Screen<GiftPackGui>(gui, "GiftPack");
+        giftPack.costCoinNum = GiftPackSwapCost;
+        giftPack.data = ScriptableObject.CreateInstance<ProductConfig>();
+        giftPack.data.productList = new List<ItemProduct>
+        {
+            GiftPackProduct("svCoin1200", 30f, 1200), GiftPackProduct("svCoin0800", 18f, 800), GiftPackProduct("svCoin0400", 12f, 400),
+            GiftPackProduct("svBulb_0", 6f, -1), GiftPackProduct("svBurden_0", 6f, -1), GiftPackProduct("svPlazma_0", 6f, -1),
+            GiftPackProduct("svSirius_0", 6f, -1), GiftPackProduct("svSpeedy_0", 6f, -1),
+        };
+        return giftPack;
+    }
+
+    /// <summary>The slot machine: its two spin buttons, and a handler (shown while spinning) with three reels of six prizes.</summary>
+    private static OneArmGui BuildOneArm(PanelManager gui)
+    {
         OneArmGui oneArm = Screen<OneArmGui>(gui, "OneArm");
-        oneArm.oneAramMachine = Add<OneArmMachine>(oneArm.gameObject, "Machine");
-        OneArmMachine machine = oneArm.oneAramMachine;
+        OneArmMachine machine = oneArm.oneAramMachine = Add<OneArmMachine>(oneArm.gameObject, "Machine");
         machine.b0_btn = Add<Button>(machine.gameObject, "FreeSpin");
         machine.b1_btn = Add<Button>(machine.gameObject, "PaidSpin");
         machine.handler = Add<OneArmHandler>(machine.gameObject, "Handler");
@@ -76,8 +165,14 @@ public partial class GameStart
             }
         }
         machine.handler.gameObject.SetActive(false);
+        return oneArm;
+    }
+
+    /// <summary>The seven-day sign-in: a unit a day, its "got" tag hidden until signed.</summary>
+    private static SignInGui BuildSignIn(PanelManager gui)
+    {
         SignInGui signIn = Screen<SignInGui>(gui, "SignIn");
-        signIn.signInUnitList = new System.Collections.Generic.List<SignInUnit>();
+        signIn.signInUnitList = new List<SignInUnit>();
         for (int day = 0; day < 7; day++)
         {
             SignInUnit unit = Add<SignInUnit>(signIn.gameObject, "Day" + (day + 1));
@@ -87,14 +182,12 @@ public partial class GameStart
             unit.gotTag.gameObject.SetActive(false);
             signIn.signInUnitList.Add(unit);
         }
-        giftPack.costCoinNum = GiftPackSwapCost;
-        giftPack.data = ScriptableObject.CreateInstance<ProductConfig>();
-        giftPack.data.productList = new System.Collections.Generic.List<ItemProduct>
-        {
-            GiftPackProduct("svCoin1200", 30f, 1200), GiftPackProduct("svCoin0800", 18f, 800), GiftPackProduct("svCoin0400", 12f, 400),
-            GiftPackProduct("svBulb_0", 6f, -1), GiftPackProduct("svBurden_0", 6f, -1), GiftPackProduct("svPlazma_0", 6f, -1),
-            GiftPackProduct("svSirius_0", 6f, -1), GiftPackProduct("svSpeedy_0", 6f, -1),
-        };
+        return signIn;
+    }
+
+    /// <summary>The activity sign-in: slots for days 1 to 7, each with its unsigned and signed views.</summary>
+    private static ArtSignInGui BuildArtSignIn(PanelManager gui)
+    {
         ArtSignInGui artSignIn = Screen<ArtSignInGui>(gui, "ArtSignIn");
         artSignIn.slotList = new List<SignInSlot>();
         for (int day = 1; day <= 7; day++)
@@ -108,39 +201,12 @@ public partial class GameStart
             }
             artSignIn.slotList.Add(slot);
         }
-        WatiGui wait = Screen<WatiGui>(gui, "Wait");
-        Screen<CloudSaveGui>(gui, "CloudSave");
-        Screen<LeaderboardGui>(gui, "Leaderboard");
+        return artSignIn;
+    }
 
-        levelSelect.gameObject.AddComponent<AudioSource>();
-        levelSelect.levelGrid = Add<LevelGrid>(levelSelect.gameObject, "LevelGrid");
-        levelSelect.levelGrid.levelButtonprefab = Prefab<LevelButton>("LevelButton");
-        levelSelect.levelGrid.levelButtonprefab.gameObject.AddComponent<Button>();
-        main.levelSelectPanel = levelSelect;
-        main.shopPanel = store;
-        main.giftPanel = gift;
-        main.giftPanel_1 = gift;
-        main.giftPanel_2 = gift;
-        main.lotteryPanel = oneArm;
-        main.giftPackPanel = giftPack;
-        main.oneArmPanel = oneArm;
-        main.waitPanel = wait;
-        main.signInPanel = signIn;
-        main.artSignInPanel = artSignIn;
-        wait.mainMenu = main;
-        levelSelect.levelpackLockedPopup = Popup<PackLockedPopup>(menu);
-        levelSelect.comingSoonPopup = Popup<ComingSoonPopup>(menu);
-        store.messagePopup = menu.messagePopup;
-        store.storeScroll = Add<ScrollRect>(store.gameObject, "Scroll");
-        store.storeScroll.gameObject.AddComponent<ScrollViewGradient>();
-        store.storeItemParent = store.storeScroll.transform;
-        store.storeItems = StoreProducts.Select(p => StoreItemPrefab(p.Key, p.Value)).ToArray();
-        characterSelect.messagePopup1 = Popup<MessagePopup_1>(menu);
-        characterSelect.messagePopup2 = Popup<MessagePopup_2>(menu);
-        characterSelect.backPanel = main;
-        characterSelect.slotmachineCoinPopup = Popup<NotEnoughCoinsPopup>(menu);
-
-        Add<CheckTutorialStatus>(root, "CheckTutorialStatus").panelManager = menu.popupLayer;
+    /// <summary>The custom daily challenge setup; its lane sliders run from 0 to 10.</summary>
+    private static void BuildDailyChallengeSetup(GameObject root)
+    {
         DailyChallengeSetupGui dailySetup = Add<DailyChallengeSetupGui>(root, "DailyChallengeSetup");
         dailySetup.easySlider = Add<Slider>(dailySetup.gameObject, "EasySlider");
         dailySetup.mediumSlider = Add<Slider>(dailySetup.gameObject, "MediumSlider");
@@ -149,17 +215,6 @@ public partial class GameStart
         {
             slider.maxValue = 10f;
             slider.value = 1f;
-        }
-        Add<DebugOptionsGui>(root, "DebugOptions");
-        Add<DebugVoiceMakerGui>(root, "DebugVoiceMaker");
-
-        root.SetActive(true);
-        InputController.Instance.AddInputListener(main.backButton);
-        Hashtable data = SceneLoader.Data;
-        gui.OpenPanel(main, data);
-        if (data != null && Equals(data["openShop"], true))
-        {
-            gui.OpenPanel(store);
         }
     }
 
@@ -179,26 +234,7 @@ public partial class GameStart
         game.playStatsController = Add<PlayStatsController>(game.gameObject, "PlayStats");
         game.inputController = root.GetComponent<InputController>();
 
-        IngameGui ingame = Screen<IngameGui>(gui, "Ingame");
-        GameObject shieldIcon = new GameObject("ShieldIcon");
-        shieldIcon.transform.SetParent(ingame.transform, false);
-        shieldIcon.SetActive(false);
-        ingame.shield = Add<Text>(shieldIcon, "Shield");
-        ingame.coinsProgress = new GameObject("CoinsProgress");
-        ingame.coinsProgress.transform.SetParent(ingame.transform, false);
-        Add<Image>(ingame.coinsProgress, "CoinIcon");
-        ingame.shieldPanel = new GameObject("ShieldPanel");
-        ingame.shieldPanel.transform.SetParent(ingame.transform, false);
-        foreach (int[] pack in ShieldPacks)
-        {
-            ShieldToggleGraphics shieldPack = Add<ShieldToggleGraphics>(ingame.shieldPanel, "Shields" + pack[0]);
-            shieldPack.shieldValue = pack[0];
-            shieldPack.coinValue = pack[1];
-            shieldPack.toggle = shieldPack.gameObject.AddComponent<Toggle>();
-            ingame.shields.Add(shieldPack.toggle);
-        }
-        ingame.playButton = Add<IngameMenuButton>(ingame.gameObject, "PlayButton");
-        ingame.playButton.gameObject.AddComponent<Button>();
+        IngameGui ingame = BuildIngame(gui);
         game.percentInBackground = Add<BigPercent>(root, "PercentInBackground");
         ResultsGui results = Screen<ResultsGui>(gui, "Results");
         results.progressBar = Add<ProgressBar>(results.gameObject, "ProgressBar");
@@ -221,6 +257,32 @@ public partial class GameStart
 
         root.SetActive(true);
         gui.OpenPanel(ingame);
+    }
+
+    /// <summary>The HUD: the shield icon (hidden until shields are had), the coin counter and the shield packs to buy.</summary>
+    private static IngameGui BuildIngame(PanelManager gui)
+    {
+        IngameGui ingame = Screen<IngameGui>(gui, "Ingame");
+        GameObject shieldIcon = new GameObject("ShieldIcon");
+        shieldIcon.transform.SetParent(ingame.transform, false);
+        shieldIcon.SetActive(false);
+        ingame.shield = Add<Text>(shieldIcon, "Shield");
+        ingame.coinsProgress = new GameObject("CoinsProgress");
+        ingame.coinsProgress.transform.SetParent(ingame.transform, false);
+        Add<Image>(ingame.coinsProgress, "CoinIcon");
+        ingame.shieldPanel = new GameObject("ShieldPanel");
+        ingame.shieldPanel.transform.SetParent(ingame.transform, false);
+        foreach (int[] pack in ShieldPacks)
+        {
+            ShieldToggleGraphics shieldPack = Add<ShieldToggleGraphics>(ingame.shieldPanel, "Shields" + pack[0]);
+            shieldPack.shieldValue = pack[0];
+            shieldPack.coinValue = pack[1];
+            shieldPack.toggle = shieldPack.gameObject.AddComponent<Toggle>();
+            ingame.shields.Add(shieldPack.toggle);
+        }
+        ingame.playButton = Add<IngameMenuButton>(ingame.gameObject, "PlayButton");
+        ingame.playButton.gameObject.AddComponent<Button>();
+        return ingame;
     }
 
     /// <summary>Scene 5: the terrain editor.</summary>
@@ -316,16 +378,15 @@ public partial class GameStart
         item.storeItemDetailList = new List<StoreItemDetail>();
         foreach (ProductRate rate in Enum.GetValues(typeof(ProductRate)))
         {
-            float share = rate == ProductRate.per90 ? 0.9f : rate == ProductRate.per80 ? 0.8f : rate == ProductRate.per70 ? 0.7f : rate == ProductRate.HalfPrice ? 0.5f : 1f;
+            int percent = rate == ProductRate.per90 ? 90 : rate == ProductRate.per80 ? 80 : rate == ProductRate.per70 ? 70 : rate == ProductRate.HalfPrice ? 50 : 100;
             Products variant;
-            string prefix = rate == ProductRate.per90 ? "D90_" : rate == ProductRate.per80 ? "D80_" : rate == ProductRate.per70 ? "D70_" : "";
-            if (!Enum.TryParse(prefix + product, out variant))
+            if (!Enum.TryParse("D" + percent + "_" + product, out variant))
             {
                 variant = product;
             }
             item.storeItemDetailList.Add(new StoreItemDetail
             {
-                rate = rate, product = variant, price = (price * share).ToString("0.#", System.Globalization.CultureInfo.InvariantCulture), showTag = share < 1f,
+                rate = rate, product = variant, price = (price * percent / 100f).ToString("0.#", System.Globalization.CultureInfo.InvariantCulture), showTag = percent < 100,
             });
         }
         return item;
