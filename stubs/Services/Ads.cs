@@ -1,6 +1,6 @@
 // Stand-in for the ad SDKs (AdvertManager's video, interstitial and offer-wall networks, and the
-// Chinese ad network check of ChanceAdManager). Nothing is ever loaded, shown or rewarded on its
-// own: a video reward or offer-wall coins come only from a test's own call.
+// Chinese ad network check of ChanceAdManager). No network is reachable: nothing is ever loaded,
+// shown or rewarded, and the offer wall pays no coins; the requests are recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,9 +12,6 @@ public class AdvertManager : MonoBehaviour
     public static string FyberAppId, FyberSecurityToken, adMobIntersitialAdUnit, rewardVideoPlace, supersonicAppKey, supersonicUserId;
 
     private static AdvertManager instance;
-    private Action<VideoFinishedResult, int> pendingVideo;
-    private readonly List<Action<int>> offerWallListeners = new List<Action<int>>();
-    private bool videoLoaded;
 
     /// <summary>What was asked of the networks, in order.</summary>
     public readonly List<string> requests = new List<string>();
@@ -34,32 +31,16 @@ public class AdvertManager : MonoBehaviour
     }
 
     public bool isChinaAd() => false;
-    public bool IsRewardVideoLoaded() => videoLoaded;
+    public bool IsRewardVideoLoaded() => false;
     public void LoadRewardVideo(Action onLoaded = null) => requests.Add("LoadRewardVideo");
     public void LoadInterstitial() => requests.Add("LoadInterstitial");
     public void LoadOfferWall(Action onLoaded = null) => requests.Add("LoadOfferWall");
     public void LaunchOfferWall(string placement) => requests.Add("LaunchOfferWall " + placement);
 
-    /// <summary>Listens for coins earned on the offer wall.</summary>
-    public void RefreshCoinRewards(Action<int> onCoins) => offerWallListeners.Add(onCoins);
+    /// <summary>Asks the offer wall for coins earned there; none ever are.</summary>
+    public void RefreshCoinRewards(Action<int> onCoins) => requests.Add("RefreshCoinRewards");
 
-    public void ShowRewardVideo(Action<VideoFinishedResult, int> onFinished)
-    {
-        requests.Add("ShowRewardVideo");
-        if (videoLoaded) pendingVideo = onFinished;
-    }
-
-    /// <summary>For a test's own call only: the network loads a video.</summary>
-    public void CompleteVideoLoad() => videoLoaded = true;
-
-    /// <summary>For a test's own call only: the shown video is watched to the end.</summary>
-    public void CompleteRewardVideo()
-    {
-        var onFinished = pendingVideo;
-        pendingVideo = null;
-        videoLoaded = false;
-        onFinished?.Invoke(VideoFinishedResult.Completed, 0);
-    }
+    public void ShowRewardVideo(Action<VideoFinishedResult, int> onFinished) => requests.Add("ShowRewardVideo");
 }
 
 public class ChanceAdManager
