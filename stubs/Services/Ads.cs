@@ -16,19 +16,7 @@ public class AdvertManager : MonoBehaviour
     /// <summary>What was asked of the networks, in order.</summary>
     public readonly List<string> requests = new List<string>();
 
-    public static AdvertManager Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                var go = new GameObject("AdvertManager");
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<AdvertManager>();
-            }
-            return instance;
-        }
-    }
+    public static AdvertManager Instance => KeptObject.Get(ref instance, "AdvertManager");
 
     public bool isChinaAd() => false;
     public bool IsRewardVideoLoaded() => false;

@@ -8,19 +8,7 @@ public class MoreGamesPanelController : MonoBehaviour
 {
     private static MoreGamesPanelController instance;
 
-    public static MoreGamesPanelController Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                var go = new GameObject("MoreGamesPanel");
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<MoreGamesPanelController>();
-            }
-            return instance;
-        }
-    }
+    public static MoreGamesPanelController Instance => KeptObject.Get(ref instance, "MoreGamesPanel");
 
     public Action showPanelEvent = delegate { };
     public Action hidePanelEvent = delegate { };

@@ -12,19 +12,7 @@ public class PluginManager : MonoBehaviour
 {
     private static PluginManager instance;
 
-    public static PluginManager Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                var go = new GameObject("PluginManager");
-                DontDestroyOnLoad(go);
-                instance = go.AddComponent<PluginManager>();
-            }
-            return instance;
-        }
-    }
+    public static PluginManager Instance => KeptObject.Get(ref instance, "PluginManager");
 
     public GamePlatform GamePlatform { get; } = new GooglePlayPlatform();
     public ICloudSave CloudSave { get; private set; }
