@@ -226,16 +226,20 @@ namespace UnityEngine
         {
             var m = FindMethod(mb.GetType(), name);
             if (m == null) { Debug.LogError("No method " + name + " on " + mb.GetType().Name); return null; }
-            return Invoke(mb, m, m.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { value });
+            return InvokeWith(mb, m, value);
         }
 
         internal static bool CallByName(MonoBehaviour mb, string name, object value)
         {
             var m = FindMethod(mb.GetType(), name);
             if (m == null) return false;
-            Invoke(mb, m, m.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { value });
+            InvokeWith(mb, m, value);
             return true;
         }
+
+        /// <summary>Calls a message method, passing the value when it takes one.</summary>
+        private static object InvokeWith(MonoBehaviour mb, MethodInfo m, object value) =>
+            Invoke(mb, m, m.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { value });
 
         private static object Invoke(object target, MethodInfo m, object[] args)
         {
