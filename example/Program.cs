@@ -1,7 +1,9 @@
 // The engine's part, no more: adds the start component to a new GameObject, steps frames and runs typed
 // commands, one a line (from the arguments, else from standard input):
-//   Type.Method [argument]   calls that handler on the scene's object of that type, as a button would;
-//                            the argument is an int or string, or a type naming a scene object
+//   Type.Method [argument]   calls that public handler on the scene's object of that type, as a button
+//                            would; the argument is an int, string or enum member, or a type naming a
+//                            scene object. Plugin_Miririo and ADMgr are refused: their methods are the
+//                            device's answers, which only a test's own call delivers
 //   wait SECONDS             runs that many seconds of frames
 // After each command it prints the open panels and the text of their Text fields, and the errors logged.
 using System;
@@ -45,21 +47,25 @@ public static class Program
         int dot = parts[0].LastIndexOf('.');
         if (dot < 0) return "unknown command";
         Type type = typeof(GameStart).Assembly.GetType(parts[0].Substring(0, dot));
+        if (type == typeof(Plugin_Miririo) || type == typeof(ADMgr)) return "refused: the device answers " + type.Name;
         var target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
         if (target == null) return "no object of type " + parts[0].Substring(0, dot);
-        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
         if (method == null) return "no handler " + parts[0];
-        object[] values = parts.Length > 1 ? new[] { Argument(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
+        object[] values;
+        try { values = parts.Length > 1 ? new[] { Argument(parts[1], method.GetParameters()[0].ParameterType) } : new object[0]; }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException) { return "error: " + e.Message; }
         try { method.Invoke(target, values); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
         EngineLoop.Step(2);
         return "ok";
     }
 
-    /// <summary>An int or string as typed; for a scene object, the scene's object of the named type.</summary>
+    /// <summary>An int, string or enum member as typed; for a scene object, the scene's object of the named type.</summary>
     private static object Argument(string text, Type type)
     {
+        if (type.IsEnum) return Enum.Parse(type, text);
         if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
             return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         Type named = typeof(GameStart).Assembly.GetType(text);

@@ -27,8 +27,9 @@ namespace UnityEngine
             }
         }
         public static string dataPath => Path.Combine(persistentDataPath, "Assets");
-        public static RuntimePlatform platform => RuntimePlatform.LinuxEditor;
-        public static bool isEditor => true;
+        /// <summary>The Android player, which the game ships for.</summary>
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isEditor => false;
         public static string version => "1.0";
         public static NetworkReachability internetReachability =>
             System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
@@ -126,7 +127,8 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET, made (synchronously, at most Timeout) when the result is first asked for.
-    /// The setting GAME_WEB_HOST ("host:port") sends every request to that host of this machine instead.</summary>
+    /// Every request goes to the setting GAME_WEB_HOST ("host:port") of this machine instead of the host the
+    /// code names; unset, to a closed port of this machine.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public static TimeSpan Timeout = TimeSpan.FromSeconds(10);
@@ -147,8 +149,8 @@ namespace UnityEngine
                 try
                 {
                     string host = Environment.GetEnvironmentVariable("GAME_WEB_HOST");
-                    var address = new Uri(url);
-                    if (!string.IsNullOrEmpty(host)) address = new Uri("http://" + host + address.PathAndQuery);
+                    if (string.IsNullOrEmpty(host)) host = "127.0.0.1:9";
+                    var address = new Uri("http://" + host + new Uri(url).PathAndQuery);
                     using (var response = client.Send(new HttpRequestMessage(HttpMethod.Get, address)))
                     using (var body = new MemoryStream())
                     {

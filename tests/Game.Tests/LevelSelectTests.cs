@@ -47,17 +47,13 @@ public class LevelSelectTests : TestScene
     }
 
     [Fact]
-    public void BeforeTheTutorialIsDoneNoStageIsShownAndTheTutorialLoadsItsNextSection()
+    public void OnAFreshSavePlayLoadsTheFirstTutorialSection()
     {
         Game.Start();
-        SaveManager.Instance.TutorialEnded(1, new PlayStats(), true);
-        LevelSelectGui levelSelect = OpenLevelSelect();
-        Assert.Empty(levelSelect.levelGrid.GetComponentsInChildren<LevelButton>());
-
-        levelSelect.LoadSelectedLevel();
-        EngineLoop.Run(2);
-        Assert.Equal(2, GameController.Instance.tutorialData.sectionNumber);
-        Assert.Equal(12, GameController.Instance.levelController.level.data.tiles.GetLength(1) - 2);
+        Game.Find<MainMenuGui>().ButtonPlayPressed();
+        EngineLoop.Run(3);
+        Assert.Equal(1, GameController.Instance.tutorialData.sectionNumber);
+        Assert.IsType<IngameGui>(Game.Screen);
     }
 
     [Fact]

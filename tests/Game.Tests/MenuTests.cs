@@ -27,6 +27,7 @@ public class MenuTests : TestScene
     public void PlayOpensLevelSelectOverTheMenuAndBackReturnsToIt()
     {
         Game.Start();
+        SaveManager.Instance.RegisterTutorialCompleted();
         MainMenuGui main = Game.Find<MainMenuGui>();
         main.ButtonPlayPressed();
         EngineLoop.Step();
