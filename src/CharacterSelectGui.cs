@@ -487,6 +487,10 @@ public class CharacterSelectGui : MenuPanel {
             return;
         }
 
+        if (buyButtonText.text == stopSellStr) {
+            return;
+        }
+
         if (buyButtonText.text != SmartLocalization.LanguageManager.Instance.GetTextValue("Characterselect.Button.Select") &&
             buyButtonText.text != "限时免费")
         {
@@ -499,9 +503,6 @@ public class CharacterSelectGui : MenuPanel {
         }       
        
 
-        if (buyButtonText.text == stopSellStr) {
-            return;
-        }
 
         if (coins < price) {
             var difference = Mathf.Abs(coins - price);

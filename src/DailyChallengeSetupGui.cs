@@ -78,5 +78,6 @@ public class DailyChallengeSetupGui : MonoBehaviour
 		data ["dailyChallenge"] = challenge;
 
 		SceneLoader.LoadLevel (4, true, data, true);
+		SceneLoader.ActivateLevel ();
 	}
 }

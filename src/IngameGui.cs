@@ -283,7 +283,7 @@ public class IngameGui : MenuPanel, IInputListener
             }
         } else
         {
-            LaneCalculator.GetDifficultyForHeight (GameController.Instance.ballController.ball.GetPosition ().height, ConfigDatabase.Instance.levelConfig);
+            UpdateDifficultyArrow (LaneCalculator.GetDifficultyForHeight (GameController.Instance.ballController.ball.GetPosition ().height, ConfigDatabase.Instance.levelConfig));
         }
     }
 

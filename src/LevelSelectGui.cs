@@ -487,9 +487,10 @@ public class LevelSelectGui : MenuPanel
 
 	private IEnumerator LoadTutorialAfter(float seconds)
 	{
-		// Picks the tutorial section to resume between the configured first and last; its resource
-		// name is "tutorial" plus that number.
+		// Picks the tutorial section to resume between the configured first and last, from the first
+		// again once all are done; its resource name is "tutorial" plus that number.
 		int sectionNumber = SaveManager.Instance.GetCurrentTutorialSection(ConfigDatabase.Instance.tutorialConfig.firstTutorial, ConfigDatabase.Instance.tutorialConfig.lastTutorial);
+		if (sectionNumber > ConfigDatabase.Instance.tutorialConfig.lastTutorial) sectionNumber = ConfigDatabase.Instance.tutorialConfig.firstTutorial;
 		TutorialData tutorialData = new TutorialData();
 		tutorialData.levelResource = "tutorial" + sectionNumber;
 		tutorialData.sectionNumber = sectionNumber;

@@ -531,7 +531,7 @@ public class Plugin_Miririo : MonoBehaviour
         if (SaveManager.Instance.ExpandSave_Get_firstGetCoinsForAD() != 1)
         {
             GiftGui.instance.AddCoins_ad(50);
-            SaveManager.Instance.ExpandSave_Set_FirstDay(1);
+            SaveManager.Instance.ExpandSave_Set_firstGetCoinsForAD(1);
 
         }
         else

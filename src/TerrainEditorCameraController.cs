@@ -50,7 +50,6 @@ public class TerrainEditorCameraController : MonoBehaviour
         if (!activeController)
             return;
 
-        // Reads touch 0 every frame, so this throws when no finger is on the screen.
         Vector3 actualPointerPosition = TerrainEditorInput.GetPointerPosition();
 
         if (TerrainEditorInput.TapBegin())
@@ -100,6 +99,7 @@ public class TerrainEditorCameraController : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         cameraMoving = active;
+        TerrainEditorController.Instance.selectActive = true;
     }
 
     public void InitCameraToSelectedObject()

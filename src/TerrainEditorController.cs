@@ -94,15 +94,13 @@ public class TerrainEditorController : MonoBehaviour
 
     void Update()
     {
-        // With no touches the first clause still runs, and GetTouch below throws, so mouse-only
-        // input is not supported.
         if (Input.GetMouseButtonUp(0) && selectActive ||
             (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended ||
             Input.GetTouch(0).phase == TouchPhase.Canceled)) && selectActive)
         {
             if (!TerrainEditorCameraController.Instance.cameraMoving)
             {
-                Vector3 mousePositionVector3 = Input.GetTouch(0).position;
+                Vector3 mousePositionVector3 = TerrainEditorInput.GetPointerPosition();
                 float z = gameObjectCanvas.transform.position.z - mainCamera.transform.position.z;
                 Vector3 actualPosition = new Vector3(mousePositionVector3.x, mousePositionVector3.y, z);
 

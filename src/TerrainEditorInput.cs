@@ -2,22 +2,22 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Touch-only input helpers; every call reads touch 0 and throws when there is no touch.
+/// Touch input helpers; touch 0 is read only when there is one, else the mouse position.
 /// </summary>
 public class TerrainEditorInput
 {
     public static bool TapBegin()
     {
-        return (Input.GetTouch(0).phase == TouchPhase.Began);
+        return (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began);
     }
 
     public static bool TapEnd()
     {
-        return (Input.GetTouch(0).phase == TouchPhase.Ended);
+        return (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended);
     }
 
     public static Vector3 GetPointerPosition()
     {
-        return Input.GetTouch(0).position;
+        return Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
     }
 }

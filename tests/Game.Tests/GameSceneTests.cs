@@ -182,8 +182,7 @@ public class GameSceneTests : TestScene
         setup.ButtonGo();
         EngineLoop.Run(1);
         Assert.Equal("40", SaveManager.Instance.ExpandSave_Get_tilesInputFieldText());
-        Assert.True(SceneLoader.ActivateLevel());
-        EngineLoop.Run(2);
+        Assert.IsType<IngameGui>(Game.Screen);
 
         var sections = DailyChallengeBuilder.Instance.generatedSections;
         Assert.Equal(new[] { "Easy 0-10", "Medium 10-20", "Hard 20-40" }, sections.Select(x => x.name + " " + x.fromIndex + "-" + x.toIndex));

@@ -122,5 +122,10 @@ public class PopupTests : TestScene
         Assert.True(pass.ConfirmPart.activeSelf);
         pass.giveupBtn.Press();
         Assert.Null(Game.Popup);
+
+        Game.Start();
+        Game.Find<LevelSelectGui>().ButtonTutorialClicked();
+        EngineLoop.Run(2);
+        Assert.Equal(1, GameController.Instance.tutorialData.sectionNumber);
     }
 }

@@ -58,14 +58,19 @@ public class RewardTests : TestScene
     }
 
     [Fact]
-    public void TheDailyGiftDrawPaysFiftyTheFirstTime()
+    public void TheDailyGiftDrawAndTheVideoCoinsEachPayFiftyTheFirstTime()
     {
         Game.Start();
         GiftGui gift = Open<GiftGui>();
+        Plugin_Miririo.adType = "getcoin";
+        Device.Send("ShowAdFinish", "");
+        Game.Menu.messagePopup.ButtonPressed(0);
+        Assert.Equal(100, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(1, SaveManager.Instance.ExpandSave_Get_firstGetCoinsForAD());
         gift.DayGift();
         Game.Menu.messagePopup.ButtonPressed(0);
         EngineLoop.Run(1.6f);
-        Assert.Equal(100, SaveManager.Instance.GetTotalCollectedCoins());
+        Assert.Equal(150, SaveManager.Instance.GetTotalCollectedCoins());
         Assert.Equal(1, SaveManager.Instance.ExpandSave_Get_FirstDay());
     }
 

@@ -103,7 +103,6 @@ public class ToolsTests : TestScene
         Assert.True(camera.transform.position.x > start.x);
         Assert.Equal(start.y, camera.transform.position.y);
 
-        TerrainEditorController.Instance.selectActive = true;
         TerrainEditorController.Instance.SetSelectItemPosition(new Position(3, 2));
         TerrainEditorCameraController.Instance.CameraToSelected();
         EngineLoop.Step(2);
@@ -112,5 +111,6 @@ public class ToolsTests : TestScene
         EngineLoop.Step();
         Input.touches.Clear();
         Assert.Equal(new Position(5, 2), TerrainEditorController.Instance.selectedTileData.position);
+        Assert.Empty(Debug.errors);
     }
 }
