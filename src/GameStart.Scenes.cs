@@ -40,7 +40,7 @@ public partial class GameStart
         LevelSelectGui levelSelect = BuildLevelSelect(menu);
         StoreGui store = BuildStore(menu);
         BuildCharacterSelect(menu, main);
-        BuildDifficultySelect(gui);
+        DifficutlySelectGui difficultySelect = BuildDifficultySelect(gui);
         GiftGui gift = Screen<GiftGui>(gui, "Gift");
         GiftPackGui giftPack = BuildGiftPack(gui);
         OneArmGui oneArm = BuildOneArm(gui);
@@ -51,6 +51,8 @@ public partial class GameStart
         Screen<LeaderboardGui>(gui, "Leaderboard");
 
         main.levelSelectPanel = levelSelect;
+        main.levelSelectGui = levelSelect;
+        main.difficultySelectGui = difficultySelect;
         main.shopPanel = store;
         main.giftPanel = gift;
         main.giftPanel_1 = gift;
@@ -94,8 +96,16 @@ public partial class GameStart
     {
         StoreGui store = Screen<StoreGui>(menu.guiLayer, "Store");
         store.messagePopup = menu.messagePopup;
+        store.packUnlockedPopup = Popup<PackUnlockedPopup>(menu);
         store.storeScroll = Add<ScrollRect>(store.gameObject, "Scroll");
-        store.storeScroll.gameObject.AddComponent<ScrollViewGradient>();
+        ScrollViewGradient fade = store.storeScroll.gameObject.AddComponent<ScrollViewGradient>();
+        fade.area = new Rect(-100f, -100f, 200f, 200f);
+        fade.parent = fade.transform;
+        fade.isVerticalEnabled = true;
+        fade.gradientVerticalDisabled = fade.gradientVerticalTop = Fade(1f, 0f);
+        fade.gradientVerticalMove = Fade(0f, 0f);
+        fade.gradientVerticalBottom = Fade(0f, 1f);
+        store.storeScroll.onValueChanged.AddListener(fade.OnScrollViewValueChanged);
         store.storeItemParent = store.storeScroll.transform;
         store.storeItems = StoreProducts.Select(p => StoreItemPrefab(p.Key, p.Value)).ToArray();
         return store;
@@ -110,6 +120,8 @@ public partial class GameStart
         characterSelect.scrollRectSnapComponent = Add<ScrollRectSnap>(characterSelect.gameObject, "Characters");
         characterSelect.scrollRect = characterSelect.scrollRectSnapComponent.gameObject.AddComponent<ScrollRect>();
         characterSelect.scrollRectSnapComponent.enabled = false;
+        characterSelect.scrollRectSnapComponent.screens = 0;
+        characterSelect.scrollRectSnapComponent.scrollSpeed = 100f;
         characterSelect.sampleCharacterPrefab = Add<SampleCharacter>(characterSelect.scrollRect.gameObject, "SampleCharacter");
         characterSelect.messagePopup1 = Popup<MessagePopup_1>(menu);
         characterSelect.messagePopup2 = Popup<MessagePopup_2>(menu);
@@ -117,7 +129,7 @@ public partial class GameStart
         characterSelect.slotmachineCoinPopup = Popup<NotEnoughCoinsPopup>(menu);
     }
 
-    private static void BuildDifficultySelect(PanelManager gui)
+    private static DifficutlySelectGui BuildDifficultySelect(PanelManager gui)
     {
         DifficutlySelectGui difficultySelect = Screen<DifficutlySelectGui>(gui, "DifficultySelect");
         difficultySelect.btnList = new List<DifficultyChangeButton>();
@@ -128,6 +140,7 @@ public partial class GameStart
             button.SelectedBtn = button.gameObject.AddComponent<Button>();
             difficultySelect.btnList.Add(button);
         }
+        return difficultySelect;
     }
 
     private static GiftPackGui BuildGiftPack(PanelManager gui)
@@ -144,14 +157,20 @@ public partial class GameStart
         return giftPack;
     }
 
-    /// <summary>The slot machine: its two spin buttons, and a handler (shown while spinning) with three reels of six prizes.</summary>
+    /// <summary>
+    /// The slot machine: its two spin buttons on the machine's body (hidden while spinning), and beside it
+    /// a handler (shown while spinning) with three reels of six prizes.
+    /// </summary>
     private static OneArmGui BuildOneArm(PanelManager gui)
     {
         OneArmGui oneArm = Screen<OneArmGui>(gui, "OneArm");
         OneArmMachine machine = oneArm.oneAramMachine = Add<OneArmMachine>(oneArm.gameObject, "Machine");
-        machine.b0_btn = Add<Button>(machine.gameObject, "FreeSpin");
-        machine.b1_btn = Add<Button>(machine.gameObject, "PaidSpin");
+        oneArm.entityMachine = new GameObject("Body");
+        oneArm.entityMachine.transform.SetParent(machine.transform, false);
+        machine.b0_btn = Add<Button>(oneArm.entityMachine, "FreeSpin");
+        machine.b1_btn = Add<Button>(oneArm.entityMachine, "PaidSpin");
         machine.handler = Add<OneArmHandler>(machine.gameObject, "Handler");
+        oneArm.handlerPanel = machine.handler.gameObject;
         machine.handler.myMachine = machine;
         machine.handler.gain_btn = Add<Button>(machine.handler.gameObject, "Gain");
         machine.handler.stop_btn = Add<Button>(machine.handler.gameObject, "Stop");
@@ -234,7 +253,7 @@ public partial class GameStart
         game.playStatsController = Add<PlayStatsController>(game.gameObject, "PlayStats");
         game.inputController = root.GetComponent<InputController>();
 
-        IngameGui ingame = BuildIngame(gui);
+        IngameGui ingame = BuildIngame(menu);
         game.percentInBackground = Add<BigPercent>(root, "PercentInBackground");
         ResultsGui results = Screen<ResultsGui>(gui, "Results");
         results.progressBar = Add<ProgressBar>(results.gameObject, "ProgressBar");
@@ -248,7 +267,17 @@ public partial class GameStart
         results.comingSoonPopup = Popup<ComingSoonPopup>(menu);
         results.packLockedPopup = Popup<PackLockedPopup>(menu);
         results.messagePopup = menu.messagePopup;
-        Screen<SlotmachineGui>(gui, "Slotmachine");
+        results.coinPopup = Popup<NotEnoughCoinsPopup>(menu);
+        results.shield = new GameObject("Shield");
+        results.shield.transform.SetParent(results.transform, false);
+        Add<Text>(results.shield, "Count");
+        results.BuyDailyShieldPrefab = Prefab<BuyDailyShiled>("BuyDailyShield").gameObject;
+        CheckpointButtonReferences checkpoint = Add<CheckpointButtonReferences>(results.gameObject, "CheckpointButton");
+        checkpoint.gameObject.AddComponent<ConditionalObject>();
+        results.checkpointButtonReferences = new[] { checkpoint };
+        results.videoRewardButton = Add<Button>(checkpoint.gameObject, "VideoReward");
+        results.videoRewardButton.gameObject.AddComponent<ButtonController>();
+        results.slotmachineGui = Screen<SlotmachineGui>(gui, "Slotmachine");
         GameGuiController gameGui = Add<GameGuiController>(root, "GameGui");
         gameGui.resultsPanel = results;
         Add<GamePopupStatus>(root, "GamePopupStatus").gamePopmgr = menu.popupLayer;
@@ -260,9 +289,9 @@ public partial class GameStart
     }
 
     /// <summary>The HUD: the shield icon (hidden until shields are had), the coin counter and the shield packs to buy.</summary>
-    private static IngameGui BuildIngame(PanelManager gui)
+    private static IngameGui BuildIngame(MenuSystem menu)
     {
-        IngameGui ingame = Screen<IngameGui>(gui, "Ingame");
+        IngameGui ingame = Screen<IngameGui>(menu.guiLayer, "Ingame");
         GameObject shieldIcon = new GameObject("ShieldIcon");
         shieldIcon.transform.SetParent(ingame.transform, false);
         shieldIcon.SetActive(false);
@@ -272,12 +301,15 @@ public partial class GameStart
         Add<Image>(ingame.coinsProgress, "CoinIcon");
         ingame.shieldPanel = new GameObject("ShieldPanel");
         ingame.shieldPanel.transform.SetParent(ingame.transform, false);
+        ToggleGroup packs = ingame.shieldPanel.AddComponent<ToggleGroup>();
         foreach (int[] pack in ShieldPacks)
         {
             ShieldToggleGraphics shieldPack = Add<ShieldToggleGraphics>(ingame.shieldPanel, "Shields" + pack[0]);
             shieldPack.shieldValue = pack[0];
             shieldPack.coinValue = pack[1];
             shieldPack.toggle = shieldPack.gameObject.AddComponent<Toggle>();
+            shieldPack.toggle.group = packs;
+            shieldPack.notEnoughCoinsPopup = Popup<NotEnoughCoinsPopup>(menu);
             ingame.shields.Add(shieldPack.toggle);
         }
         ingame.playButton = Add<IngameMenuButton>(ingame.gameObject, "PlayButton");
@@ -370,6 +402,7 @@ public partial class GameStart
         item.countTag = Add<DiscountTag>(item.gameObject, "CountTag");
         Add<Text>(item.countTag.gameObject, "Text");
         item.countTag.gameObject.SetActive(false);
+        item.gameObject.AddComponent<UIGradient>();
         if (product == Products.OneMonthNoAd)
         {
             item.gameObject.AddComponent<OneMonthTip>();
@@ -390,6 +423,15 @@ public partial class GameStart
             });
         }
         return item;
+    }
+
+    /// <summary>A vertical fade: opaque in the middle, the bottom and top edges at these alphas.</summary>
+    private static Gradient Fade(float bottom, float top)
+    {
+        Gradient gradient = new Gradient();
+        gradient.SetKeys(new[] { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) },
+            new[] { new GradientAlphaKey(bottom, 0f), new GradientAlphaKey(1f, 0.5f), new GradientAlphaKey(top, 1f) });
+        return gradient;
     }
 
     /// <summary>The editor's GUI covers the screen above this height of its camera's view (the view is 10 high).</summary>

@@ -374,7 +374,7 @@ public class ResultsGui : MenuPanel, IAdAccess
 
 	private IEnumerator RemoveUnusedShields(float duration, GameObject obj)
 	{
-		shield.GetComponentInChildren<Text>().text = GameController.Instance.PlayStats.shields.ToString();
+		shield.GetComponentInChildren<Text>(true).text = GameController.Instance.PlayStats.shields.ToString();
 		shield.SetActive(true);
 
 		yield return new WaitForSeconds(0.5f);

@@ -141,7 +141,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
-            if (!go.activeSelfValue || go.destroyed) return;
+            if (go.destroyed) return;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (nowActive) Awaken(mb);
@@ -151,7 +151,8 @@ namespace UnityEngine
                     foreach (var c in mb.coroutines) c.stopped = true;
                 }
             }
-            foreach (Transform child in go.transform.children.ToArray()) ActivationChanged(child.gameObject, nowActive);
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.activeSelfValue) ActivationChanged(child.gameObject, nowActive);
         }
 
         // ---- destroy ----
@@ -343,7 +344,9 @@ namespace UnityEngine
                 if (t.Assembly != engineAssembly)
                 {
                     var existing = FindObjects(t, true).FirstOrDefault(o => o.GetType() == t);
-                    if (existing != null && !asset) return existing;
+                    if (existing != null && !asset && HeldOnce(t)) return existing;
+                    for (Transform up = owner.transform; up != null && !asset; up = up.parent)
+                        if (up.gameObject.GetComponent(t) is Component holder) return holder; // a link back to the widget that holds it
                     if (t.Assembly.GetTypes().Any(x => x != t && t.IsAssignableFrom(x))) return null; // a base-typed link: the start sets it
                 }
                 GameObject go = NewChild(name, owner, asset);
@@ -367,6 +370,11 @@ namespace UnityEngine
             }
             return null;
         }
+
+        /// <summary>A manager that the scene holds once: its class keeps a static reference to its one object.</summary>
+        private static bool HeldOnce(Type t) =>
+            t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == t)
+            || t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(p => p.PropertyType == t);
 
         /// <summary>A blank UI object: it carries a blank Image unless its own component is a graphic.</summary>
         private static GameObject NewChild(string name, Component owner, bool asset)

@@ -190,8 +190,24 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         private bool on;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        /// <summary>Turning a toggle of a group on turns the group's other toggles off (switching off is allowed).</summary>
+        public ToggleGroup group { get; set; }
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on == value) return;
+                if (value && group != null)
+                    foreach (Toggle other in Object.FindObjectsOfType<Toggle>().Where(t => t != this && t.group == group)) other.isOn = false;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+        public void SetIsOnWithoutNotify(bool value) => on = value;
     }
+
+    public class ToggleGroup : UIBehaviour { }
 
     public class Slider : Selectable
     {
@@ -222,13 +238,17 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        private Vector2 position;
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public Vector2 normalizedPosition { get => position; set { if (position == value) return; position = value; onValueChanged.Invoke(value); } }
         public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; }
+        public float horizontalNormalizedPosition { get => position.x; set => normalizedPosition = new Vector2(value, position.y); }
+        public float verticalNormalizedPosition { get => position.y; set => normalizedPosition = new Vector2(position.x, value); }
     }
 
     public class GridLayoutGroup : UIBehaviour

@@ -46,6 +46,12 @@ public class CharacterStoreTests : TestScene
         select.Buy();
         Assert.Equal(CharacterId.Blob, SaveManager.Instance.GetUsedCharacter());
         Assert.Equal(50, SaveManager.Instance.GetTotalCollectedCoins());
+
+        CharacterId last = select.CorrectGetAllCharacters_byChineseZodiac().Last().id;
+        ScrollTo(select, last);
+        Assert.Equal(1f, select.scrollRect.horizontalNormalizedPosition);
+        Assert.Equal(last.ToString(), select.characterNameText.text);
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]

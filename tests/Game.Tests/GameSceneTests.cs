@@ -54,6 +54,38 @@ public class GameSceneTests : TestScene
     }
 
     [Fact]
+    public void ShieldPacksAreExclusiveAndNeedTheCoinsAndTheResultsShowTheTryAndTheBestPercentApart()
+    {
+        IngameGui hud = PlayFirstStage();
+        hud.shields[0].isOn = true;
+        hud.shields[1].isOn = true;
+        Assert.False(hud.shields[0].isOn);
+        Assert.Equal(new[] { "3", "25" }, new[] { hud.shield.text, hud.coinsText.text });
+        hud.shields[1].isOn = false;
+        SaveManager.Instance.ReduceCoins(40);
+        hud.shields[1].isOn = true;
+        Assert.False(hud.shields[1].isOn);
+        Assert.IsType<NotEnoughCoinsPopup>(Game.Popup);
+        hud.ButtonPlayGame();
+        Assert.NotEqual(GameState.Playing, GameController.Instance.state);
+        Game.Menu.popupLayer.CloseCurrent();
+
+        foreach (float seconds in new[] { 4f, 2f })
+        {
+            if (seconds == 2f) Game.Find<ResultsGui>().ButtonRestartGame();
+            EngineLoop.Run(3);
+            Game.Find<IngameGui>().ButtonPlayGame();
+            EngineLoop.Run(seconds);
+            GameController.Instance.KillBall();
+            EngineLoop.Run(3);
+        }
+        ResultsGui results = Assert.IsType<ResultsGui>(Game.Screen);
+        Assert.Equal(Mathf.RoundToInt(GameController.Instance.PlayStats.progress * 100) + "%", results.percentProgress.percentText.text);
+        Assert.Equal(Mathf.RoundToInt(SaveManager.Instance.GetBestPercentage(0, 0) * 100) + "%", results.bestPercentProgress.percentText.text);
+        Assert.NotEqual(results.percentProgress.percentText.text, results.bestPercentProgress.percentText.text);
+    }
+
+    [Fact]
     public void PermanentAndCarriedShieldsSkipThePackPanel()
     {
         Game.Start();
@@ -92,6 +124,7 @@ public class GameSceneTests : TestScene
         Assert.True(SaveManager.Instance.IsLevelUnlcokked(0, 1));
         Assert.IsType<FreeRewardPopup>(Game.Popup);
         Assert.False(SaveManager.Instance.CanGetWinLevelGift(0));
+        Assert.Empty(Debug.errors);
 
         results.ButtonNextLevel();
         EngineLoop.Run(3);
@@ -115,6 +148,9 @@ public class GameSceneTests : TestScene
         Assert.Equal(GameState.FinishedFailed, GameController.Instance.state);
         Assert.False(SaveManager.Instance.GetLevelProgress(0, 0).finished);
         Assert.Equal(GameController.Instance.ballController.ball.GetPosition(), SaveManager.Instance.GetLevelProgress(0, 0).lastDeathPosition.ToPosition());
+        CheckpointButtonReferences checkpointButton = results.checkpointButtonReferences[0];
+        Assert.True(checkpointButton.gameObject.activeSelf && checkpointButton.costObject.activeSelf);
+        Assert.Equal(ConfigDatabase.Instance.GetCheckpointCostForValue(1).ToString(), checkpointButton.checkpointCostText.text);
 
         int coins = SaveManager.Instance.GetTotalCollectedCoins();
         results.ButtonCheckpointPressed();
@@ -162,6 +198,9 @@ public class GameSceneTests : TestScene
         Assert.InRange(percent, 40, 60);
         Assert.Equal(percent, SaveManager.Instance.GetDailyChallengeRecordForDifficutly(DailyChallengeDifficulty.Hard));
         Assert.Equal(1, SaveManager.Instance.GetDailyChallengeProgress().tries);
+        EngineLoop.Run(5);
+        Game.Find<ResultsGui>().dailyShieldObj.GetComponent<BuyDailyShiled>().BuyBtn.Press();
+        Assert.Equal(3, SaveManager.Instance.GetPlayerNextLevelDailyShieldCount());
 
         Game.Find<ResultsGui>().ButtonReturnToMainMenu();
         EngineLoop.Run(3);

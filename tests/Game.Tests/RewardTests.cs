@@ -103,28 +103,36 @@ public class RewardTests : TestScene
         Assert.False(machine.b0_btn.interactable);
         Assert.True(machine.handler.gameObject.activeSelf);
         EngineLoop.Run(1);
-        machine.handler.stop_btn.Press();
-        EngineLoop.Run(8);
-        Assert.True(machine.handler.gain_btn.gameObject.activeSelf);
-        machine.handler.gain_btn.Press();
+        machine.b1_btn.Press();
+        Assert.Equal(3, machine.ResidueDegree);
+        FinishSpin(machine);
         int afterFree = SaveManager.Instance.GetTotalCollectedCoins();
         Assert.True(afterFree > 50 || SaveManager.Instance.GetPlayerNextLevelShieldCount() == 3 || SaveManager.Instance.HasOwnedCharacter(CharacterId.Ox) || SaveManager.Instance.HasOwnedCharacter(CharacterId.Mia));
 
         SaveManager.Instance.ReduceCoins(afterFree);
         machine.b1_btn.Press();
         Assert.Equal(3, machine.ResidueDegree);
-        SaveManager.Instance.AddCoinsOutsideOfStage(45);
         foreach (int price in new[] { 10, 15, 20 })
         {
             Assert.Equal(price, machine.CoinPerTime);
-            int before = SaveManager.Instance.GetTotalCollectedCoins();
+            SaveManager.Instance.ReduceCoins(SaveManager.Instance.GetTotalCollectedCoins());
+            SaveManager.Instance.AddCoinsOutsideOfStage(price);
             machine.b1_btn.Press();
-            Assert.Equal(before - price, SaveManager.Instance.GetTotalCollectedCoins());
-            machine.handler.gameObject.SetActive(false);
-            EngineLoop.Step(2);
+            Assert.Equal(0, SaveManager.Instance.GetTotalCollectedCoins());
+            EngineLoop.Run(1);
+            FinishSpin(machine);
         }
         Assert.Equal(0, machine.ResidueDegree);
         Assert.False(machine.b1_btn.interactable);
+    }
+
+    /// <summary>Stops the reels and takes the prize, as the player does once a spin runs.</summary>
+    private static void FinishSpin(OneArmMachine machine)
+    {
+        machine.handler.stop_btn.Press();
+        EngineLoop.Run(8);
+        machine.handler.gain_btn.Press();
+        EngineLoop.Step();
     }
 
     [Fact]
