@@ -36,19 +36,22 @@ public static class FileManager
     }
 
     /// <summary>
-    /// Replaces the local archive with an archive from the cloud. A damaged archive is not written;
-    /// onDamaged is called instead.
+    /// Replaces the local archive with an archive from the cloud once SaveManager.ArchiveIsOk has checked
+    /// the download. A damaged archive is not written; onDamaged is called instead.
     /// </summary>
     public static void RefreshLocalData(string data, Action onDamaged)
     {
-        if (SaveDatabase.Read(data) == null)
+        string downloaded = LocalSavePath + ".download";
+        File.WriteAllText(downloaded, data);
+        if (!SaveManager.Instance.ArchiveIsOk(downloaded))
         {
+            File.Delete(downloaded);
             if (onDamaged != null)
             {
                 onDamaged();
             }
             return;
         }
-        File.WriteAllText(LocalSavePath, data);
+        File.Move(downloaded, LocalSavePath, true);
     }
 }

@@ -132,9 +132,17 @@ public class GameController : MonoBehaviour
 		onGameStarted();
 	}
 
-	/// <summary>Stops the ball and opens the in-game screen again; StartGame goes on from where it stopped.</summary>
+	/// <summary>
+	/// The HUD's pause button: stops the ball; pressed again, the run goes on from where it stopped
+	/// (the shield pack was paid when the run started, so nothing is spent again).
+	/// </summary>
 	public void PauseGame()
 	{
+		if (paused)
+		{
+			StartGame();
+			return;
+		}
 		if (state != GameState.Playing)
 		{
 			return;
@@ -142,7 +150,6 @@ public class GameController : MonoBehaviour
 		state = GameState.MENU;
 		paused = true;
 		ballController.StopRolling();
-		MenuController.Instance.MenuSystem.guiLayer.CurrentlyOpen.OnOpened(null);
 	}
 
 	public void FinishGame()

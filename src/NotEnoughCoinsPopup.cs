@@ -1,14 +1,18 @@
 using System.Collections;
+using UnityEngine.UI;
 
-/// <summary>Tells that the player's coins are short; while it is open, play and purchases wait.</summary>
+/// <summary>Tells how many coins the player is short; while it is open, play and purchases wait.</summary>
 public class NotEnoughCoinsPopup : MenuPanel
 {
 	public static bool isNotEnoughOpen;
+
+	public Text differenceText;
 
 	public override void OnOpened(Hashtable data)
 	{
 		base.OnOpened(data);
 		isNotEnoughOpen = true;
+		differenceText.text = data["difference"].ToString();
 	}
 
 	public override void OnWillClose()

@@ -1,5 +1,5 @@
 // Stand-in for the billing asset (Microtransactions): a store that answers unpaid. Every purchase
-// reports failure and product data requests fail; only a test's own call can complete a purchase.
+// reports failure and product data requests fail; only a test's own call (AnswerPaid) makes it answer paid.
 using System;
 using System.Collections.Generic;
 
@@ -36,13 +36,17 @@ namespace Microtransactions
     {
         /// <summary>Purchases asked for, in order.</summary>
         public readonly List<string> requested = new List<string>();
+        private bool paid;
+
+        /// <summary>For a test's own call only: the purchases after it are answered paid, as a billing service would.</summary>
+        public void AnswerPaid() => paid = true;
 
         public void BuyProduct(string productId, Action<BuyProductResult> onResult) => BuyProduct(productId, true, onResult);
 
         public void BuyProduct(string productId, bool autoConsume, Action<BuyProductResult> onResult)
         {
             requested.Add(productId);
-            onResult?.Invoke(new BuyProductResult { success = false, productId = productId });
+            onResult?.Invoke(new BuyProductResult { success = paid, productId = productId });
         }
 
         public string GetProductName(string productId) => productId;

@@ -32,6 +32,7 @@ public class CharacterStoreTests : TestScene
         Assert.Equal("200金币", select.buyButtonText.text);
         select.Buy();
         Assert.IsType<NotEnoughCoinsPopup>(Game.Popup);
+        Assert.Equal("150", Game.Texts(Game.Popup));
         Assert.False(SaveManager.Instance.HasOwnedCharacter(CharacterId.Kid));
         Game.Popup.ButtonCloseCurrentPopup();
 
@@ -87,6 +88,35 @@ public class CharacterStoreTests : TestScene
         Device.Send("BuySuccess", "D80_SmallCoinPack");
         Assert.Equal(450, SaveManager.Instance.GetTotalCollectedCoins());
         Assert.Equal("You got 400 coins.", Game.Menu.messagePopup.messageText.text);
+    }
+
+    [Fact]
+    public void APaidPackPurchaseUnlocksThePackNamesItAndLeavesTheStore()
+    {
+        Game.Start();
+        SaveManager.Instance.RegisterTutorialCompleted();
+        CheckGameStatus.Instance.DiscountRate = (int)ProductRate.per90;
+        StoreGui store = Game.Find<StoreGui>();
+        Game.Find<MainMenuGui>().ButtonOpenScreen(store);
+        EngineLoop.Run(1);
+        var billing = (Microtransactions.UnpaidStore)PluginManager.Instance.Microtransactions;
+        billing.AnswerPaid();
+        StoreItem[] items = store.storeItemParent.GetComponentsInChildren<StoreItem>();
+        Assert.Equal(Products.D90_UnlockAllCharacter, items.Single(i => i.name.StartsWith("UnlockAllCharacter")).productToBuy);
+        items.Single(i => i.productToBuy == Products.D90_UnlockPack2).ButtonBuyPressed();
+        EngineLoop.Run(1);
+
+        Assert.Equal(new[] { "D90_UnlockPack2" }, billing.requested);
+        Assert.IsType<PackUnlockedPopup>(Game.Popup);
+        Assert.Equal("Pack 2 | 6", Game.Texts(Game.Popup));
+        Assert.DoesNotContain(store.storeItemParent.GetComponentsInChildren<StoreItem>(), i => i.productToBuy == Products.D90_UnlockPack2);
+        Game.Menu.popupLayer.CloseCurrent();
+        store.ButtonBackToPreviousScreen();
+        Game.Find<MainMenuGui>().ButtonPlayPressed();
+        EngineLoop.Run(2);
+        Game.Find<LevelSelectGui>().ButtonNextLevelPack();
+        EngineLoop.Run(2);
+        Assert.Null(Game.Popup);
     }
 
     [Fact]

@@ -47,9 +47,10 @@ public class GameSceneTests : TestScene
         float progress = GameController.Instance.PlayStats.progress;
         EngineLoop.Run(2);
         Assert.Equal(progress, GameController.Instance.PlayStats.progress);
-        hud.ButtonPlayGame();
+        hud.ButtonPausePressed();
         EngineLoop.Run(1);
         Assert.True(GameController.Instance.PlayStats.progress > progress);
+        Assert.Equal(475, SaveManager.Instance.GetTotalCollectedCoins() - GameController.Instance.PlayStats.NumberOfCoinsCollected);
         Assert.Equal(1, SaveManager.Instance.GetLevelProgress(0, 0).tries);
     }
 
@@ -190,6 +191,7 @@ public class GameSceneTests : TestScene
 
         Assert.True(GameController.Instance.IsDailyChallenge);
         Assert.Equal(DailyChallengeDifficulty.Hard, GameController.Instance.dailyChallengeData.difficulty);
+        Assert.Equal(select.hardCoins.text, "+" + GameController.Instance.dailyChallengeData.coins);
         Game.Find<IngameGui>().ButtonPlayGame();
         EngineLoop.Run(50);
         GameController.Instance.KillBall();

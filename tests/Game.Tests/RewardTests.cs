@@ -126,6 +126,22 @@ public class RewardTests : TestScene
         Assert.False(machine.b1_btn.interactable);
     }
 
+    [Fact]
+    public void ANewDayGivesBackTheFreeSpinThePaidSpinsAndTheGiftPack()
+    {
+        Game.Start();
+        SaveManager.Instance.DailyChallengeSave_Set_dayCanDrawLottery(false);
+        SaveManager.Instance.DailyChallengeSave_Set_residueDegree(0);
+        SaveManager.Instance.DailyChallengeSave_Set_buyGiftPack(0);
+        SaveManager.Instance.RegisterGameLaunch(System.DateTime.Now.AddDays(-1).ToBinary());
+        Game.Start();
+
+        OneArmMachine machine = Open<OneArmGui>().oneAramMachine;
+        Assert.True(machine.DayCanDrawLottery);
+        Assert.Equal(3, machine.ResidueDegree);
+        Assert.NotNull(Open<GiftPackGui>().currentProduct);
+    }
+
     /// <summary>Stops the reels and takes the prize, as the player does once a spin runs.</summary>
     private static void FinishSpin(OneArmMachine machine)
     {
