@@ -247,13 +247,6 @@ public class GameController : MonoBehaviour
 	{
 		Hashtable data = new Hashtable();
 		data["openShop"] = openShop;
-		if (IsNormalStage)
-		{
-			StageData last = new StageData();
-			last.levelPackNumber = stageData.levelPackNumber;
-			last.levelNumber = stageData.levelNumber;
-			data[LevelSelectGui.LevelToSelectData] = last;
-		}
 		SceneLoader.LoadLevel(MenuScene, true, data, true);
 	}
 

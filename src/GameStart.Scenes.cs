@@ -263,6 +263,7 @@ public partial class GameStart
         {
             results.progressBar.starSliders[star] = Add<Slider>(results.progressBar.gameObject, "StarSlider" + star);
             results.progressBar.starFullImages[star] = Add<Image>(results.progressBar.gameObject, "StarFull" + star);
+            results.progressBar.starFullImages[star].gameObject.SetActive(false);
         }
         results.comingSoonPopup = Popup<ComingSoonPopup>(menu);
         results.packLockedPopup = Popup<PackLockedPopup>(menu);

@@ -10,8 +10,6 @@ public class RiseUp : MonoBehaviour
 
 	private float slideEnds = float.NegativeInfinity;
 
-	public bool IsUp { get; private set; }
-
 	public bool IsSliding
 	{
 		get { return Time.time < slideEnds; }
@@ -34,7 +32,6 @@ public class RiseUp : MonoBehaviour
 
 	private void Slide(bool up)
 	{
-		IsUp = up;
 		slideEnds = Time.time + SlideTime;
 		GetComponent<Animator>().SetBool("Up", up);
 	}

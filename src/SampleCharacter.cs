@@ -20,8 +20,6 @@ public class SampleCharacter : MonoBehaviour
 
 	public Action<CharacterId> onSelected = (CharacterId id) => { };
 
-	public bool isSelected;
-
 	public void Initialize()
 	{
 		ballAnimator.Play("Idle");
@@ -46,7 +44,6 @@ public class SampleCharacter : MonoBehaviour
 
 	public void Selected(bool selected)
 	{
-		isSelected = selected;
 		ballAnimator.SetBool("Selected", selected);
 		if (selected)
 		{

@@ -16,7 +16,6 @@ namespace DG.Tweening
         internal bool killed;
         internal abstract void Apply(float t);
         public bool IsActive() => !killed;
-        public void Kill() => killed = true;
     }
 
     public abstract class Tweener : Tween { }
@@ -59,7 +58,6 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static int KillAll() { int n = tweens.Count; foreach (var t in tweens) t.killed = true; tweens.Clear(); return n; }
 
         private sealed class Runner : MonoBehaviour
         {

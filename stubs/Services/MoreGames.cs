@@ -1,7 +1,6 @@
-// Stand-in for the maker's "more games" panel and the platform share sheet: the panel shows and
-// hides, raising its events; a share is recorded.
+// Stand-in for the maker's "more games" panel and the platform share sheet: the panel shows, raising
+// its event (it has no close of its own here); a share shows nothing here.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class MoreGamesPanelController : MonoBehaviour
@@ -12,16 +11,13 @@ public class MoreGamesPanelController : MonoBehaviour
 
     public Action showPanelEvent = delegate { };
     public Action hidePanelEvent = delegate { };
-    public bool IsShown { get; private set; }
 
-    public void Show() { IsShown = true; showPanelEvent(); }
-    public void Hide() { IsShown = false; hidePanelEvent(); }
+    public void Show() => showPanelEvent();
 }
 
 public class ShareInstance : MonoBehaviour
 {
     public static ShareInstance sic;
-    public readonly List<string> shared = new List<string>();
     private void Awake() => sic = this;
-    public void ReadlyShare() => shared.Add("share");
+    public void ReadlyShare() { }
 }

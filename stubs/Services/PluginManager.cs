@@ -36,9 +36,6 @@ public class GamePlatform
     }
 
     private bool signedIn;
-    /// <summary>What the player was shown or was granted, in order (there is no platform UI here).</summary>
-    public readonly List<string> shown = new List<string>();
-    public readonly HashSet<string> unlockedAchievements = new HashSet<string>();
 
     public bool IsSignedIn() => signedIn;
 
@@ -50,9 +47,9 @@ public class GamePlatform
     public void CompleteSignIn() => signedIn = true;
 
     public void Logout() => signedIn = false;
-    public void ShowAllAchievements() { if (signedIn) shown.Add("achievements"); }
-    public void ShowAllLeaderboards(LeaderboardData.TimeScope timeScope) { if (signedIn) shown.Add("leaderboards " + timeScope); }
-    public void UnlockAchievement(string achievementId) { if (signedIn) unlockedAchievements.Add(achievementId); }
+    public void ShowAllAchievements() { }
+    public void ShowAllLeaderboards(LeaderboardData.TimeScope timeScope) { }
+    public void UnlockAchievement(string achievementId) { }
 }
 
 public class GooglePlayPlatform : GamePlatform

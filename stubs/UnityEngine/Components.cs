@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public float normalizedTime { get; internal set; }
         public string name { get; internal set; }
-        public bool IsName(string n) => name == n;
     }
 
     /// <summary>Keeps its parameters; any change of state (a changed bool, a trigger, Play, CrossFade)
@@ -85,9 +84,8 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
         /// <summary>The clips started on this source, in order (the stand-in plays no sound).</summary>
-        public readonly List<AudioClip> played = new List<AudioClip>();
-        public void Play() { isPlaying = true; played.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => played.Add(clip);
+        public void Play() => isPlaying = true;
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public void Pause() => isPlaying = false;
         public void Stop() => isPlaying = false;
     }
@@ -120,7 +118,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility
@@ -145,14 +142,8 @@ namespace UnityEngine
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        /// <summary>Keeps the encoded image; the stand-in reads only its size from a PNG header.</summary>
-        public bool LoadImage(byte[] data)
-        {
-            if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
-            width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-            height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-            return true;
-        }
+        /// <summary>The stand-in decodes no image: it reports whether there were bytes to load.</summary>
+        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
     }
 
     public sealed class Sprite : Object
@@ -231,6 +222,5 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 }

@@ -561,9 +561,7 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float unscaledTime => time;
-        public static float realtimeSinceStartup => time;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
         internal static void Advance() { frameCount++; deltaTime = EngineLoop.FrameTime; time = frameCount * EngineLoop.FrameTime; }
         internal static void Reset() { frameCount = 0; time = 0f; deltaTime = 0f; }
@@ -576,8 +574,6 @@ namespace UnityEngine
         private static readonly bool verbose = Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
 
         public static void Log(object message) { if (verbose) Console.Error.WriteLine(message); }
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message)
         {
             lock (errors) errors.Add(Convert.ToString(message));

@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -103,8 +102,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.gameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.gameObjects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.gameObjects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
         /// <summary>Calls the named method on every MonoBehaviour of this object that has it.</summary>
         public void SendMessage(string methodName, object value = null)
@@ -208,7 +205,6 @@ namespace UnityEngine
             }
             if (wasActive != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !wasActive);
         }
-        public int GetSiblingIndex() => parentValue?.children.IndexOf(this) ?? 0;
         public void SetSiblingIndex(int index)
         {
             if (parentValue is null) return;
@@ -222,7 +218,6 @@ namespace UnityEngine
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
         public Vector3 localEulerAngles { get => localEulerValue; set => localEulerValue = value; }
         public Vector3 eulerAngles { get => parentValue is null ? localEulerValue : parentValue.eulerAngles + localEulerValue; set => localEulerValue = parentValue is null ? value : value - parentValue.eulerAngles; }
-        public Quaternion localRotation { get => Quaternion.Euler(localEulerValue); set => localEulerValue = value.eulerAngles; }
         public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
         public Vector3 lossyScale => parentValue is null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
 
@@ -244,7 +239,6 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => localEulerValue += eulers;
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
     }
 
     public sealed class RectTransform : Transform
@@ -253,7 +247,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -34,10 +34,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability =>
             System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         /// <summary>URLs asked to be opened (the stand-in has no browser).</summary>
-        public static readonly List<string> openedUrls = new List<string>();
-        public static void OpenURL(string url) => openedUrls.Add(url);
-        public static bool quitRequested { get; private set; }
-        public static void Quit() => quitRequested = true;
+        public static void OpenURL(string url) { }
     }
 
     /// <summary>Kept in PlayerPrefs.txt under Application.persistentDataPath, written on each change.</summary>
@@ -70,13 +67,9 @@ namespace UnityEngine
         private static void Set(string key, string value) { Values[key] = value; Save(); }
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
     }
 
@@ -116,14 +109,12 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier =>
             BitConverter.ToString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).Replace("-", "").ToLowerInvariant();
-        public static string deviceModel => "Editor";
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 320f;
     }
 
     /// <summary>A real HTTP GET, made (synchronously, at most Timeout) when the result is first asked for.
@@ -227,7 +218,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { buildIndex = active };
         public static event Action<Scene> sceneLoaded;
 
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
         protected void InvokeAll(params object[] args)
         {
             foreach (var d in listeners.ToArray()) d.DynamicInvoke(args);
@@ -136,7 +135,6 @@ namespace UnityEngine.UI
     {
         private string textValue = "";
         public string text { get => textValue; set { textValue = value ?? ""; SetVerticesDirty(); } }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -168,7 +166,6 @@ namespace UnityEngine.UI
         public Selectable selectOnLeft { get; set; }
         public Selectable selectOnRight { get; set; }
         public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
     }
 
     public class Selectable : UIBehaviour
@@ -244,7 +241,6 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition { get => position; set { if (position == value) return; position = value; onValueChanged.Invoke(value); } }
         public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
         public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
         public float horizontalNormalizedPosition { get => position.x; set => normalizedPosition = new Vector2(value, position.y); }
@@ -253,7 +249,6 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : UIBehaviour
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
         public Vector2 spacing { get; set; }
     }
 }

@@ -43,13 +43,10 @@ public class AudioControlsTests : TestScene
     public void TheMusicFollowsAZodiacBallThenTheDailyChallengeElseTheDefaultTrack()
     {
         Game.Start();
-        SaveManager.Instance.RegisterTutorialCompleted();
         SaveManager.Instance.SetUsedCharacter(CharacterId.Tiger);
         Assert.Equal(MusicType.Ingame051, SaveManager.Instance.GetSelectedMusic());
         SaveManager.Instance.SetUsedCharacter(CharacterId.Blob);
-        Game.Find<MainMenuGui>().ButtonPlayPressed();
-        Game.Find<LevelSelectGui>().LoadSelectedLevel();
-        EngineLoop.Run(3);
+        Game.PlayFirstStage();
         Assert.Equal(MusicType.Ingame031, SaveManager.Instance.GetSelectedMusic());
         Assert.False(GameController.Instance.BeginMusicSelect());
     }
@@ -57,12 +54,7 @@ public class AudioControlsTests : TestScene
     [Fact]
     public void ATapWhilePlayingShowsTheTapCircleGreenOnTheBeatAndRedOffIt()
     {
-        Game.Start();
-        SaveManager.Instance.RegisterTutorialCompleted();
-        Game.Find<MainMenuGui>().ButtonPlayPressed();
-        Game.Find<LevelSelectGui>().LoadSelectedLevel();
-        EngineLoop.Run(3);
-        IngameGui hud = Game.Find<IngameGui>();
+        IngameGui hud = Game.PlayFirstStage();
         hud.OneShield();
         hud.ButtonPlayGame();
         Assert.False(hud.tapCircle.gameObject.activeSelf);
@@ -87,15 +79,8 @@ public class AudioControlsTests : TestScene
     [Fact]
     public void TheResultsProgressBarLightsEachStarOnceItsPointsAreReached()
     {
-        Game.Start();
-        ProgressBar bar = new GameObject("Bar").AddComponent<ProgressBar>();
-        EngineLoop.Step();
-        bar.starSliders = Enumerable.Range(0, 3).Select(i => new GameObject("S" + i).AddComponent<Slider>()).ToArray();
-        bar.starFullImages = Enumerable.Range(0, 3).Select(i => new GameObject("I" + i).AddComponent<Image>()).ToArray();
-        foreach (Image star in bar.starFullImages)
-        {
-            star.gameObject.SetActive(false);
-        }
+        Game.PlayFirstStage();
+        ProgressBar bar = Game.Find<ResultsGui>().progressBar;
         int lit = 0;
         bar.onLightUpStarsEvent = i => lit++;
         for (int star = 0; star < 3; star++)

@@ -64,7 +64,7 @@ public class CharacterStoreTests : TestScene
         select.BuySelectedCharacterWithVideo();
         Assert.False(SaveManager.Instance.HasOwnedCharacter(CharacterId.Mia));
         Assert.Equal("No internet connection.", Game.Menu.messagePopup.messageText.text);
-        Assert.Empty(AdvertManager.Instance.requests.Where(r => r == "ShowRewardVideo"));
+        Assert.DoesNotContain("ShowRewardVideo", AdvertManager.Instance.requests);
     }
 
     [Fact]
@@ -154,6 +154,8 @@ public class CharacterStoreTests : TestScene
         EngineLoop.Run(1);
         StoreItem pass = store.storeItemParent.GetComponentsInChildren<StoreItem>().Single(i => i.productToBuy == Products.OneMonthNoAd);
         var billing = (Microtransactions.UnpaidStore)PluginManager.Instance.Microtransactions;
+        System.DateTime expiry = System.DateTime.Now.AddDays(1);
+        Assert.Equal("到期时间:" + expiry.Month + "月" + expiry.Day + "日", pass.GetComponent<OneMonthTip>().timeTipText.text);
 
         pass.ButtonBuyPressed();
         Assert.Empty(billing.requested);

@@ -13,6 +13,18 @@ public static class Game
         EngineLoop.Step(2);
     }
 
+    /// <summary>From the start, through level select, into the first stage of pack 1.</summary>
+    public static IngameGui PlayFirstStage(int coins = 0)
+    {
+        Start();
+        SaveManager.Instance.RegisterTutorialCompleted();
+        SaveManager.Instance.AddCoinsOutsideOfStage(coins);
+        Find<MainMenuGui>().ButtonPlayPressed();
+        Find<LevelSelectGui>().LoadSelectedLevel();
+        EngineLoop.Run(3);
+        return Find<IngameGui>();
+    }
+
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     public static MenuSystem Menu => MenuController.Instance.MenuSystem;

@@ -5,22 +5,10 @@ using Xunit;
 
 public class GameSceneTests : TestScene
 {
-    /// <summary>From the start, through level select, into the first stage of pack 1.</summary>
-    private static IngameGui PlayFirstStage(int coins = 0)
-    {
-        Game.Start();
-        SaveManager.Instance.RegisterTutorialCompleted();
-        SaveManager.Instance.AddCoinsOutsideOfStage(coins);
-        Game.Find<MainMenuGui>().ButtonPlayPressed();
-        Game.Find<LevelSelectGui>().LoadSelectedLevel();
-        EngineLoop.Run(3);
-        return Game.Find<IngameGui>();
-    }
-
     [Fact]
     public void TheHudShowsTheStageAndAShieldPackBoughtWithCoinsIsPaidOnPlay()
     {
-        IngameGui hud = PlayFirstStage(450);
+        IngameGui hud = Game.PlayFirstStage(450);
         Assert.Same(hud, Game.Screen);
         Assert.Equal(new[] { "Pack 1", "Stage 1", "1st try" }, new[] { hud.stageInfo.packNameText.text, hud.stageInfo.stageNumberText.text, hud.stageInfo.triesText.text });
         Assert.Equal("500", hud.coinsText.text);
@@ -57,7 +45,7 @@ public class GameSceneTests : TestScene
     [Fact]
     public void ShieldPacksAreExclusiveAndNeedTheCoinsAndTheResultsShowTheTryAndTheBestPercentApart()
     {
-        IngameGui hud = PlayFirstStage();
+        IngameGui hud = Game.PlayFirstStage();
         hud.shields[0].isOn = true;
         hud.shields[1].isOn = true;
         Assert.False(hud.shields[0].isOn);
@@ -91,13 +79,13 @@ public class GameSceneTests : TestScene
     {
         Game.Start();
         SaveManager.Instance.SetPlayerNextLevelShieldCount(2);
-        IngameGui hud = PlayFirstStage();
+        IngameGui hud = Game.PlayFirstStage();
         Assert.False(hud.shieldPanel.activeSelf);
         Assert.Equal(2, GameController.Instance.PlayStats.shields);
         Assert.Equal(0, SaveManager.Instance.GetPlayerNextLevelShieldCount());
 
         SaveManager.Instance.ExpandSave_Set_PermanentShield(1);
-        hud = PlayFirstStage();
+        hud = Game.PlayFirstStage();
         Assert.False(hud.shieldPanel.activeSelf);
         Assert.Equal("3", hud.shield.text);
         hud.OneShield();
@@ -108,7 +96,7 @@ public class GameSceneTests : TestScene
     [Fact]
     public void AFinishedStageIsRecordedAndTheResultsLeadToTheNextStage()
     {
-        IngameGui hud = PlayFirstStage();
+        IngameGui hud = Game.PlayFirstStage();
         hud.OneShield();
         hud.ButtonPlayGame();
         EngineLoop.Run(4);
@@ -126,7 +114,15 @@ public class GameSceneTests : TestScene
         Assert.IsType<FreeRewardPopup>(Game.Popup);
         Assert.False(SaveManager.Instance.CanGetWinLevelGift(0));
         Assert.Empty(Debug.errors);
+        Game.Popup.ButtonCloseCurrentPopup();
 
+        results.ButtonRestartGame();
+        EngineLoop.Run(3);
+        Game.Find<IngameGui>().ButtonPlayGame();
+        GameController.Instance.FinishGame();
+        EngineLoop.Run(3);
+        Assert.Null(Game.Popup);
+        results = Game.Find<ResultsGui>();
         results.ButtonNextLevel();
         EngineLoop.Run(3);
         Assert.Equal(1, GameController.Instance.stageData.levelNumber);
@@ -136,7 +132,7 @@ public class GameSceneTests : TestScene
     [Fact]
     public void AFailedStageRestartsFromItsCheckpointForCoinsOrReturnsToTheMenu()
     {
-        IngameGui hud = PlayFirstStage(100);
+        IngameGui hud = Game.PlayFirstStage(100);
         hud.ButtonPlayGame();
         EngineLoop.Run(6);
         Checkpoint checkpoint = GameController.Instance.playStatsController.lastCheckpoint;

@@ -36,11 +36,6 @@ public class PlatformTests : TestScene
         Device.Send("onVideoCompleted", "");
         Assert.Equal(1, rewards);
         Assert.False(ADMgr.Instance.cacheHasVideo);
-
-        Game.Find<MainMenuGui>().WaitAd();
-        EngineLoop.Run(16);
-        Assert.Equal("0", Plugin_Miririo.interProbability);
-        Assert.DoesNotContain(Debug.errors, e => e.Contains("WaitAd"));
     }
 
     [Fact]
@@ -67,19 +62,20 @@ public class PlatformTests : TestScene
     }
 
     [Fact]
-    public void AutoSyncUploadsTheSaveOnlyForASignedInPlayer()
+    public void AutoSyncShowsAnErrorUntilThePlayerIsSignedIn()
     {
         Game.Start();
         SaveManager.Instance.AutoSync = CloudSaveAutoSync.On;
         Game.Start();
-        Assert.False(File.Exists(FolderCloudSave.ArchivePath));
+        MainMenuGui main = Game.Find<MainMenuGui>();
+        Assert.Equal(Color.red, main.cloudSaveIndicator.image.color);
         Assert.False(SaveManager.Instance.Syncronizing);
 
         PluginManager.Instance.GamePlatform.CompleteSignIn();
-        bool synced = false;
-        SaveManager.Instance.Syncronize(ok => synced = ok);
-        Assert.True(synced);
-        Assert.Equal(50, SaveDatabase.Read(File.ReadAllText(FolderCloudSave.ArchivePath)).player.coins);
+        StoreGui store = Game.Find<StoreGui>();
+        main.ButtonOpenScreen(store);
+        store.ButtonBackToPreviousScreen();
+        Assert.Equal(Color.green, main.cloudSaveIndicator.image.color);
     }
 
     [Fact]

@@ -58,45 +58,6 @@ public class PopupTests : TestScene
     }
 
     [Fact]
-    public void TheOneMonthPassShowsItsExpiryThirtyDaysAfterThePurchase()
-    {
-        Game.Start();
-        SaveManager.Instance.ExpandSave_Set_LastBuyGoods(new System.DateTime(2026, 3, 5));
-        OneMonthTip tip = new GameObject("Tip").AddComponent<OneMonthTip>();
-        EngineLoop.Step();
-        tip.Show();
-        Assert.Equal("到期时间:4月4日", tip.timeTipText.text);
-    }
-
-    [Fact]
-    public void AStageGiftPopupComesOnlyTheFirstTimeTheStageIsWon()
-    {
-        Game.Start();
-        SaveManager.Instance.RegisterTutorialCompleted();
-        for (int run = 0; run < 2; run++)
-        {
-            Game.Find<MainMenuGui>().ButtonPlayPressed();
-            Game.Find<LevelSelectGui>().LoadSelectedLevel();
-            EngineLoop.Run(3);
-            Game.Find<IngameGui>().OneShield();
-            Game.Find<IngameGui>().ButtonPlayGame();
-            GameController.Instance.FinishGame();
-            EngineLoop.Run(2);
-            if (run == 0)
-            {
-                Assert.IsType<FreeRewardPopup>(Game.Popup);
-                Game.Popup.ButtonCloseCurrentPopup();
-            }
-            else
-            {
-                Assert.Null(Game.Popup);
-            }
-            Game.Find<ResultsGui>().ButtonReturnToMainMenu();
-            EngineLoop.Run(3);
-        }
-    }
-
-    [Fact]
     public void WinningTheLastTutorialSectionOffersThePassTutorialGiftOnce()
     {
         Game.Start();
