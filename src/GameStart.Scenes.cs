@@ -165,8 +165,7 @@ public partial class GameStart
     {
         OneArmGui oneArm = Screen<OneArmGui>(gui, "OneArm");
         OneArmMachine machine = oneArm.oneAramMachine = Add<OneArmMachine>(oneArm.gameObject, "Machine");
-        oneArm.entityMachine = new GameObject("Body");
-        oneArm.entityMachine.transform.SetParent(machine.transform, false);
+        oneArm.entityMachine = Child(machine.gameObject, "Body");
         machine.b0_btn = Add<Button>(oneArm.entityMachine, "FreeSpin");
         machine.b1_btn = Add<Button>(oneArm.entityMachine, "PaidSpin");
         machine.handler = Add<OneArmHandler>(machine.gameObject, "Handler");
@@ -196,8 +195,7 @@ public partial class GameStart
         {
             SignInUnit unit = Add<SignInUnit>(signIn.gameObject, "Day" + (day + 1));
             unit.sequenceId = day;
-            unit.gotTag = new GameObject("GotTag").transform;
-            unit.gotTag.SetParent(unit.transform, false);
+            unit.gotTag = Child(unit.gameObject, "GotTag").transform;
             unit.gotTag.gameObject.SetActive(false);
             signIn.signInUnitList.Add(unit);
         }
@@ -213,11 +211,7 @@ public partial class GameStart
         {
             SignInSlot slot = Add<SignInSlot>(artSignIn.gameObject, "Slot" + day);
             slot.Id = day;
-            slot.showList = new[] { new GameObject("Unsigned"), new GameObject("Signed") };
-            foreach (GameObject shown in slot.showList)
-            {
-                shown.transform.SetParent(slot.transform, false);
-            }
+            slot.showList = new[] { Child(slot.gameObject, "Unsigned"), Child(slot.gameObject, "Signed") };
             artSignIn.slotList.Add(slot);
         }
         return artSignIn;
@@ -269,8 +263,7 @@ public partial class GameStart
         results.packLockedPopup = Popup<PackLockedPopup>(menu);
         results.messagePopup = menu.messagePopup;
         results.coinPopup = Popup<NotEnoughCoinsPopup>(menu);
-        results.shield = new GameObject("Shield");
-        results.shield.transform.SetParent(results.transform, false);
+        results.shield = Child(results.gameObject, "Shield");
         Add<Text>(results.shield, "Count");
         results.BuyDailyShieldPrefab = Prefab<BuyDailyShiled>("BuyDailyShield").gameObject;
         CheckpointButtonReferences checkpoint = Add<CheckpointButtonReferences>(results.gameObject, "CheckpointButton");
@@ -293,15 +286,12 @@ public partial class GameStart
     private static IngameGui BuildIngame(MenuSystem menu)
     {
         IngameGui ingame = Screen<IngameGui>(menu.guiLayer, "Ingame");
-        GameObject shieldIcon = new GameObject("ShieldIcon");
-        shieldIcon.transform.SetParent(ingame.transform, false);
+        GameObject shieldIcon = Child(ingame.gameObject, "ShieldIcon");
         shieldIcon.SetActive(false);
         ingame.shield = Add<Text>(shieldIcon, "Shield");
-        ingame.coinsProgress = new GameObject("CoinsProgress");
-        ingame.coinsProgress.transform.SetParent(ingame.transform, false);
+        ingame.coinsProgress = Child(ingame.gameObject, "CoinsProgress");
         Add<Image>(ingame.coinsProgress, "CoinIcon");
-        ingame.shieldPanel = new GameObject("ShieldPanel");
-        ingame.shieldPanel.transform.SetParent(ingame.transform, false);
+        ingame.shieldPanel = Child(ingame.gameObject, "ShieldPanel");
         ToggleGroup packs = ingame.shieldPanel.AddComponent<ToggleGroup>();
         foreach (int[] pack in ShieldPacks)
         {
@@ -326,8 +316,7 @@ public partial class GameStart
         Camera camera = Add<Camera>(root, "Camera");
         camera.gameObject.AddComponent<TerrainEditorCameraController>();
         TerrainEditorPanelController panel = Add<TerrainEditorPanelController>(root, "Panel");
-        panel.block = new GameObject("Block");
-        panel.block.transform.SetParent(panel.transform, false);
+        panel.block = Child(panel.gameObject, "Block");
         panel.block.transform.position = new Vector3(0f, EditorGuiEdge, 0f);
         TerrainEditorController editor = Add<TerrainEditorController>(root, "TerrainEditor");
         editor.mainCamera = camera;
@@ -357,9 +346,8 @@ public partial class GameStart
         menu.popupLayer.screenPrefabs = new MenuPanel[PopupOrder.Length];
         for (int i = 0; i < PopupOrder.Length; i++)
         {
-            GameObject popup = new GameObject(PopupOrder[i].Name);
+            GameObject popup = Child(menu.popupLayer.gameObject, PopupOrder[i].Name);
             popup.SetActive(false);
-            popup.transform.SetParent(menu.popupLayer.transform, false);
             menu.popupLayer.screenPrefabs[i] = (MenuPanel)popup.AddComponent(PopupOrder[i]);
         }
         menu.messagePopup = Popup<MessagePopup>(menu);
@@ -462,8 +450,13 @@ public partial class GameStart
 
     private static T Add<T>(GameObject parent, string name) where T : Component
     {
+        return Child(parent, name).AddComponent<T>();
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
+        return go;
     }
 }

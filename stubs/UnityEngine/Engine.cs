@@ -343,8 +343,7 @@ namespace UnityEngine
                 if (t.IsAbstract) return null;
                 if (t.Assembly != engineAssembly)
                 {
-                    var existing = FindObjects(t, true).FirstOrDefault(o => o.GetType() == t);
-                    if (existing != null && !asset && HeldOnce(t)) return existing;
+                    if (!asset && HeldOnce(t) && FindObjects(t, true).FirstOrDefault(o => o.GetType() == t) is Object existing) return existing;
                     for (Transform up = owner.transform; up != null && !asset; up = up.parent)
                         if (up.gameObject.GetComponent(t) is Component holder) return holder; // a link back to the widget that holds it
                     if (t.Assembly.GetTypes().Any(x => x != t && t.IsAssignableFrom(x))) return null; // a base-typed link: the start sets it
