@@ -42,6 +42,7 @@ public class DailyEventController
 			SaveManager.Instance.DailyChallengeSave_Set_dayCanDrawLottery(newDay.dayCanDrawLottery);
 			SaveManager.Instance.DailyChallengeSave_Set_residueDegree(newDay.residueDegree);
 			SaveManager.Instance.DailyChallengeSave_Set_todayDiscount(newDay.todayDiscount);
+			SaveManager.Instance.DailyChallengeSave_Set_todayDiscountRate(newDay.todayDiscountRate);
 		}
 	}
 

@@ -381,8 +381,8 @@ public partial class GameStart
 
     /// <summary>
     /// A store item: one detail per ProductRate, in that order. A discount rate sells the product's
-    /// D90, D80 or D70 variant where there is one, at 90, 80 or 70 percent; half price sells the
-    /// product itself at half.
+    /// D90, D80 or D70 variant where there is one, at 90, 80 or 70 percent (a product with none keeps
+    /// its full price there); half price sells the product itself at half.
     /// </summary>
     private static StoreItem StoreItemPrefab(Products product, int price)
     {
@@ -405,6 +405,7 @@ public partial class GameStart
             if (!Enum.TryParse("D" + percent + "_" + product, out variant))
             {
                 variant = product;
+                percent = rate == ProductRate.HalfPrice ? 50 : 100;
             }
             item.storeItemDetailList.Add(new StoreItemDetail
             {

@@ -79,6 +79,10 @@ public class CharacterStoreTests : TestScene
         Assert.Equal(Products.D80_SmallCoinPack, small.productToBuy);
         Assert.Equal("4.8¥", small.buyText.text);
         Assert.Equal("8", small.countTag.DiscountText.text);
+        StoreItem oneMonth = items.Single(i => i.name.StartsWith("OneMonthNoAd"));
+        Assert.Equal(Products.OneMonthNoAd, oneMonth.productToBuy);
+        Assert.Equal("6¥", oneMonth.buyText.text);
+        Assert.False(oneMonth.countTag.gameObject.activeSelf);
 
         small.ButtonBuyPressed();
         var billing = (Microtransactions.UnpaidStore)PluginManager.Instance.Microtransactions;

@@ -22,19 +22,23 @@ public class PlatformTests : TestScene
     [Fact]
     public void ALoadedVideoRewardsOnlyWhenTheDeviceReportsItWatchedAndOnlyOnce()
     {
-        Game.Start();
-        ADMgr.Instance.LoadVideoAd();
-        Assert.EndsWith("loadVideoAd()", AndroidJavaObject.Calls.Last());
+        Game.PlayFirstStage().ButtonPlayGame();
+        EngineLoop.Run(6);
+        GameController.Instance.KillBall();
+        EngineLoop.Run(3);
+        ResultsGui results = Game.Find<ResultsGui>();
+        Assert.EndsWith("loadVideoAd()", AndroidJavaObject.Calls.Last(c => c.Contains("VideoAd")));
         Device.Send("onLoadVideoOk", "");
-        int rewards = 0;
-        ADMgr.Instance.ShowVideoAd(() => rewards++);
+        results.adCheckCoinBtn.Press();
         Assert.EndsWith("showVideoAd()", AndroidJavaObject.Calls.Last());
         EngineLoop.Run(5);
-        Assert.Equal(0, rewards);
+        Assert.Equal(GameState.FinishedFailed, GameController.Instance.state);
 
         Device.Send("onVideoCompleted", "");
         Device.Send("onVideoCompleted", "");
-        Assert.Equal(1, rewards);
+        EngineLoop.Run(3);
+        Assert.Equal(GameController.Instance.playStatsController.lastCheckpoint.position.index, GameController.Instance.ballController.ball.GetPosition().index);
+        Assert.Equal("2nd try", Game.Find<IngameGui>().stageInfo.triesText.text);
         Assert.False(ADMgr.Instance.cacheHasVideo);
     }
 

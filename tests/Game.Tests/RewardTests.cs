@@ -127,12 +127,14 @@ public class RewardTests : TestScene
     }
 
     [Fact]
-    public void ANewDayGivesBackTheFreeSpinThePaidSpinsAndTheGiftPack()
+    public void ANewDayGivesBackTheFreeSpinThePaidSpinsTheGiftPackAndTheFullPrices()
     {
         Game.Start();
         SaveManager.Instance.DailyChallengeSave_Set_dayCanDrawLottery(false);
         SaveManager.Instance.DailyChallengeSave_Set_residueDegree(0);
         SaveManager.Instance.DailyChallengeSave_Set_buyGiftPack(0);
+        CheckGameStatus.Instance.Discounting = true;
+        CheckGameStatus.Instance.DiscountRate = (int)ProductRate.per80;
         SaveManager.Instance.RegisterGameLaunch(System.DateTime.Now.AddDays(-1).ToBinary());
         Game.Start();
 
@@ -140,6 +142,10 @@ public class RewardTests : TestScene
         Assert.True(machine.DayCanDrawLottery);
         Assert.Equal(3, machine.ResidueDegree);
         Assert.NotNull(Open<GiftPackGui>().currentProduct);
+        StoreItem small = Open<StoreGui>().storeItemParent.GetComponentInChildren<StoreItem>();
+        Assert.Equal(Products.SmallCoinPack, small.productToBuy);
+        Assert.Equal("6¥", small.buyText.text);
+        Assert.False(small.countTag.gameObject.activeSelf);
     }
 
     /// <summary>Stops the reels and takes the prize, as the player does once a spin runs.</summary>
