@@ -215,11 +215,14 @@ public class GameController : MonoBehaviour
 		SceneLoader.LoadLevel(GameScene, true, data, true);
 	}
 
-	/// <summary>Loads the stage after this one (the first of the next pack after a pack's last), or the next tutorial section.</summary>
+	/// <summary>
+	/// Loads the stage after this one (the first of the next pack after a pack's last), or the next
+	/// tutorial section; after the last section, the first stage.
+	/// </summary>
 	public void NextLevel()
 	{
 		Hashtable data = new Hashtable();
-		if (IsTutorial)
+		if (IsTutorial && tutorialData.sectionNumber < ConfigDatabase.Instance.tutorialConfig.lastTutorial)
 		{
 			TutorialData next = new TutorialData();
 			next.sectionNumber = tutorialData.sectionNumber + 1;
@@ -229,8 +232,8 @@ public class GameController : MonoBehaviour
 		else
 		{
 			StageData next = new StageData();
-			next.levelPackNumber = stageData.levelPackNumber;
-			next.levelNumber = stageData.levelNumber + 1;
+			next.levelPackNumber = IsTutorial ? 0 : stageData.levelPackNumber;
+			next.levelNumber = IsTutorial ? 0 : stageData.levelNumber + 1;
 			if (next.levelNumber >= Database.Instance.levelPacks[next.levelPackNumber].levelResources.Length)
 			{
 				next.levelPackNumber++;

@@ -1,5 +1,5 @@
 // Stand-in for the maker's "more games" panel and the platform share sheet: the panel shows, raising
-// its event (it has no close of its own here); a share shows nothing here.
+// its event, and its close raises the hide event; a share shows nothing here.
 using System;
 using UnityEngine;
 
@@ -13,6 +13,7 @@ public class MoreGamesPanelController : MonoBehaviour
     public Action hidePanelEvent = delegate { };
 
     public void Show() => showPanelEvent();
+    public void Hide() => hidePanelEvent();
 }
 
 public class ShareInstance : MonoBehaviour

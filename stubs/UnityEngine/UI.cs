@@ -17,6 +17,8 @@ namespace UnityEngine.Events
     {
         [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
         public void RemoveAllListeners() => listeners.Clear();
+        /// <summary>Whether this method of the target listens (stand-in only: the host's typed taps find their control by it).</summary>
+        public bool Calls(object target, string method) => listeners.Any(d => d.Target == target && d.Method.Name == method);
         protected void InvokeAll(params object[] args)
         {
             foreach (var d in listeners.ToArray()) d.DynamicInvoke(args);

@@ -83,6 +83,9 @@ public class PopupTests : TestScene
         Assert.True(pass.ConfirmPart.activeSelf);
         pass.giveupBtn.Press();
         Assert.Null(Game.Popup);
+        Game.Find<ResultsGui>().ButtonNextLevel();
+        EngineLoop.Run(3);
+        Assert.Equal("Pack 1 | Stage 1", string.Join(" | ", Game.Find<IngameGui>().stageInfo.packNameText.text, Game.Find<IngameGui>().stageInfo.stageNumberText.text));
 
         Game.Start();
         Game.Find<LevelSelectGui>().ButtonTutorialClicked();
