@@ -69,7 +69,13 @@ public static class Program
         object[] values;
         try { values = parts.Length > 1 ? new[] { Argument(parts[1], method.GetParameters()[0].ParameterType) } : new object[0]; }
         catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException) { return "error: " + e.Message; }
-        try { method.Invoke(target, values); }
+        return Perform(() => method.Invoke(target, values));
+    }
+
+    /// <summary>Runs a handler or a tap, reporting what it threw, then steps two frames.</summary>
+    private static string Perform(Action action)
+    {
+        try { action(); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
         EngineLoop.Step(2);
         return "ok";
@@ -96,14 +102,11 @@ public static class Program
             .OrderBy(c => !c.IsActive()).FirstOrDefault();
         if (control == null) return "no handler " + target.GetType().Name + "." + name;
         if (!control.IsActive() || !control.interactable) return "nothing: its " + control.GetType().Name + " is inactive or not interactable";
-        try
+        return Perform(() =>
         {
             if (control is Button button) button.Press();
             else ((Toggle)control).isOn = !((Toggle)control).isOn;
-        }
-        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
-        EngineLoop.Step(2);
-        return "ok";
+        });
     }
 
     /// <summary>Touch 0 in the typed phase at the typed screen point, for one frame, as the device's screen reports it.</summary>

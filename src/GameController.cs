@@ -232,8 +232,11 @@ public class GameController : MonoBehaviour
 		else
 		{
 			StageData next = new StageData();
-			next.levelPackNumber = IsTutorial ? 0 : stageData.levelPackNumber;
-			next.levelNumber = IsTutorial ? 0 : stageData.levelNumber + 1;
+			if (!IsTutorial)
+			{
+				next.levelPackNumber = stageData.levelPackNumber;
+				next.levelNumber = stageData.levelNumber + 1;
+			}
 			if (next.levelNumber >= Database.Instance.levelPacks[next.levelPackNumber].levelResources.Length)
 			{
 				next.levelPackNumber++;

@@ -405,7 +405,7 @@ public partial class GameStart
             if (!Enum.TryParse("D" + percent + "_" + product, out variant))
             {
                 variant = product;
-                percent = rate == ProductRate.HalfPrice ? 50 : 100;
+                if (rate != ProductRate.HalfPrice) percent = 100;
             }
             item.storeItemDetailList.Add(new StoreItemDetail
             {

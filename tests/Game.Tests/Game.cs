@@ -25,6 +25,16 @@ public static class Game
         return Find<IngameGui>();
     }
 
+    /// <summary>Plays the first stage past its first checkpoint and loses it; the results screen.</summary>
+    public static ResultsGui FailFirstStagePastItsCheckpoint(int coins = 0)
+    {
+        PlayFirstStage(coins).ButtonPlayGame();
+        EngineLoop.Run(6);
+        GameController.Instance.KillBall();
+        EngineLoop.Run(3);
+        return Find<ResultsGui>();
+    }
+
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     public static MenuSystem Menu => MenuController.Instance.MenuSystem;

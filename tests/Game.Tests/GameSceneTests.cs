@@ -132,15 +132,9 @@ public class GameSceneTests : TestScene
     [Fact]
     public void AFailedStageRestartsFromItsCheckpointForCoinsOrReturnsToTheMenu()
     {
-        IngameGui hud = Game.PlayFirstStage(100);
-        hud.ButtonPlayGame();
-        EngineLoop.Run(6);
+        ResultsGui results = Game.FailFirstStagePastItsCheckpoint(100);
         Checkpoint checkpoint = GameController.Instance.playStatsController.lastCheckpoint;
         Assert.Equal(1, checkpoint.lastCheckpointValue);
-        GameController.Instance.KillBall();
-        EngineLoop.Run(3);
-
-        ResultsGui results = Game.Find<ResultsGui>();
         Assert.Same(results, Game.Screen);
         Assert.Equal(GameState.FinishedFailed, GameController.Instance.state);
         Assert.False(SaveManager.Instance.GetLevelProgress(0, 0).finished);

@@ -22,11 +22,7 @@ public class PlatformTests : TestScene
     [Fact]
     public void ALoadedVideoRewardsOnlyWhenTheDeviceReportsItWatchedAndOnlyOnce()
     {
-        Game.PlayFirstStage().ButtonPlayGame();
-        EngineLoop.Run(6);
-        GameController.Instance.KillBall();
-        EngineLoop.Run(3);
-        ResultsGui results = Game.Find<ResultsGui>();
+        ResultsGui results = Game.FailFirstStagePastItsCheckpoint();
         Assert.EndsWith("loadVideoAd()", AndroidJavaObject.Calls.Last(c => c.Contains("VideoAd")));
         Device.Send("onLoadVideoOk", "");
         results.adCheckCoinBtn.Press();
