@@ -162,14 +162,15 @@ public class GameController : MonoBehaviour
 		End(true);
 	}
 
-	/// <summary>The ball hits something: a shield takes the hit, else the run fails (not while invincible).</summary>
+	/// <summary>The ball hits something: a shield takes the hit, else the run fails (not while invincible).
+	/// With the input off (the HUD's menu button) the run fails whatever the shields.</summary>
 	public void KillBall()
 	{
-		if (state != GameState.Playing || ballController.DebugInvincible)
+		if (state != GameState.Playing || ballController.DebugInvincible && inputController.inputEnaled)
 		{
 			return;
 		}
-		if (PlayStats.shields > 0)
+		if (PlayStats.shields > 0 && inputController.inputEnaled)
 		{
 			PlayStats.shields--;
 			onRefreshShieldCounter();

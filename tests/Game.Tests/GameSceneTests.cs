@@ -40,6 +40,10 @@ public class GameSceneTests : TestScene
         Assert.True(GameController.Instance.PlayStats.progress > progress);
         Assert.Equal(475, SaveManager.Instance.GetTotalCollectedCoins() - GameController.Instance.PlayStats.NumberOfCoinsCollected);
         Assert.Equal(1, SaveManager.Instance.GetLevelProgress(0, 0).tries);
+
+        hud.ButtonReturnToMainMenu();
+        Assert.Equal(GameState.FinishedFailed, GameController.Instance.state);
+        Assert.Equal(2, GameController.Instance.PlayStats.shields);
     }
 
     [Fact]
