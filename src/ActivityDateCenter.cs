@@ -71,7 +71,9 @@ public class ActivityDateCenter : SingletonMono<ActivityDateCenter>
         {
             _DateTimeNow = System.DateTime.Now;
         }
-        
+        // Kept as the time at launch, so DateTimeNow adds the seconds since startup to it.
+        _DateTimeNow = _DateTimeNow.AddSeconds(-Time.unscaledTime);
+        www.Dispose();
     }
 
     /// <summary>
@@ -92,8 +94,7 @@ public class ActivityDateCenter : SingletonMono<ActivityDateCenter>
     /// <returns>The current time.</returns>
     public DateTime GetCurrentTime()
     {
-        // GetCurrentTime returns the raw fetched value without elapsed play time, unlike
-        // DateTimeNow.
+        // Like DateTimeNow, the fetched time plus the seconds since startup.
         if (isUseLocalTime)
         {
             Debug.Log("GetCurrentTime:  ---" + DateTime.Now);
@@ -101,8 +102,8 @@ public class ActivityDateCenter : SingletonMono<ActivityDateCenter>
         }
         else
         {
-            Debug.Log("GetCurrentTime:  ---" + _DateTimeNow);
-            return _DateTimeNow;
+            Debug.Log("GetCurrentTime:  ---" + DateTimeNow);
+            return DateTimeNow;
         }
     }
 

@@ -19,10 +19,11 @@ public class CharacterButton : MonoBehaviour
 
 	private IEnumerator Switch()
 	{
+		// Switch starts in the same frame as Initializer, so it waits for the character list.
+		while (characterList == null)
+			yield return null;
 		while (enabled)
 		{
-			// Stops the cycle while the character list is still loading, since Switch starts in
-			// the same frame as Initializer.
 			if (anim == null || !gameObject.activeInHierarchy || characterList == null)
 				yield break;
 

@@ -69,14 +69,15 @@ public class CheckGameStatus : MonoBehaviour
         } }
 
     /// <summary>
-    /// DontDestroyOnLoad runs even when Instance already exists, so a duplicate also survives scene
-    /// loads.
+    /// Only the first instance is kept across scene loads; a duplicate goes with its scene.
     /// </summary>
     private void Awake()
     {
         if (Instance == null)
+        {
             Instance = this;
-        DontDestroyOnLoad(gameObject);
+            DontDestroyOnLoad(gameObject);
+        }
     }
 
 

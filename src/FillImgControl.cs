@@ -26,7 +26,9 @@ public class FillImgControl : MonoBehaviour
     /// </summary>
     public void FlashMode()
     {
-        // The guard stops a second coroutine from starting while one is already running.
+        // A close still pending from NormalMode is called off, so the running loop shows this
+        // transfer; the guard stops a second coroutine from starting while one is already running.
+        CancelInvoke("FlashClose");
         if (isFlashing == false)
         {
             Img.fillAmount = 0;

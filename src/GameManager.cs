@@ -29,8 +29,8 @@ public class GameManager : MonoBehaviour {
         if (Instance == null)
         {
             Instance = this;
+            DontDestroyOnLoad(gameObject);
         }
-        DontDestroyOnLoad(gameObject);
 	}
     private void Start()
     {

@@ -126,9 +126,7 @@ public class LevelButton : MonoBehaviour
 
     private void SetLocked (bool locked)
     {
-        // The lock object is active when the level is not locked, the opposite of what its name
-        // suggests.
-        lockObject.SetActive (!locked);
+        lockObject.SetActive (locked);
 
         button.enabled = !locked;
     }

@@ -96,6 +96,11 @@ public class LevelSelectGui : MenuPanel
 		levelNumber = lastPlayedStage.levelNumber;
 
 		levelPackNumber = lastPlayedStage.levelPack;
+		// A pack named by the opening data is shown and selected instead of the last played one.
+		if (stageData != null)
+		{
+			levelPackNumber = packWhereSelection = stageData.levelPackNumber;
+		}
 
 		// -1 means nothing was played yet; the first level of the first pack is used and saved.
 		if (levelPackNumber == -1 || levelNumber == -1)

@@ -154,6 +154,7 @@ public class MainMenuGui : MenuPanel {
             startTime = Time.time - startTime;
             Debug.Log("WWW加载用时:"+startTime);
         }
+        www.Dispose();
     }
 
     public void WaitAd()
@@ -201,8 +202,7 @@ public class MainMenuGui : MenuPanel {
     }
 
     /// <summary>
-    /// This polls every 5 s with no exit. Each OnOpened starts another loop, and these coroutines
-    /// stop only when this GameObject is deactivated or destroyed.
+    /// This polls every 5 s with no exit. Each OnOpened starts the loop and OnWillClose stops it.
     /// </summary>
     IEnumerator CheckForCompletedOffers() {
         while (true) {
@@ -256,9 +256,9 @@ public class MainMenuGui : MenuPanel {
         RequestItemPricesForResults();
         // The countdown and time texts are rewritten every frame for as long as their coroutines
         // run.
-        StartCoroutine(CountDownCoroutine());
-        StartCoroutine(TimeTextCoroutine());
-        StartCoroutine(CheckForCompletedOffers());
+        StartCoroutine("CountDownCoroutine");
+        StartCoroutine("TimeTextCoroutine");
+        StartCoroutine("CheckForCompletedOffers");
         SetupGooglePlayButton();
         SetupDailyChallengeButton();
 
@@ -642,8 +642,12 @@ public class MainMenuGui : MenuPanel {
         levelSelectGui.OnWillClose();
 
         Debug.Log("取消调用插屏广告"); 
-        // This stops the pending WaitAd timers while the menu is closed.
+        // This stops the pending WaitAd timers and the loops that OnOpened starts while the menu is
+        // closed.
         CancelInvoke();
+        StopCoroutine("CountDownCoroutine");
+        StopCoroutine("TimeTextCoroutine");
+        StopCoroutine("CheckForCompletedOffers");
     }
 
     public void ButtonLeaderboardPressed() {

@@ -131,6 +131,10 @@ public class OneArmSlot : MonoBehaviour
 
     public void Play()
     {
+        if(shineRay != null)
+        {
+            GameObject.Destroy(shineRay);
+        }
         InitPara();      
         ResetContentPosition(); 
     }
@@ -232,9 +236,8 @@ public class OneArmSlot : MonoBehaviour
         for (int i = 0; i < contentList.Count; i++)
         {
             contentList[i].transform.SetParent(this.transform);
-            // The starting layout uses height + spacing per item, while wrapping uses
-            // contentHeight + spacing.
-            contentList[i].transform.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -1, 0) * i * (height + spacing);
+            // The starting layout uses contentHeight + spacing per item, as wrapping does.
+            contentList[i].transform.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -1, 0) * i * (contentHeight + spacing);
         }
         isResetOk = true;
     }

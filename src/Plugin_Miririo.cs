@@ -640,6 +640,7 @@ public class Plugin_Miririo : MonoBehaviour
     {
         WWW w = new WWW(url);
         yield return w;
+        w.Dispose();
 
         adLock = "0";
         interProbability = "0";
@@ -660,7 +661,7 @@ public class Plugin_Miririo : MonoBehaviour
     /// </summary>
     public void DoAndroidCloudLogin(string userOpenID) {
         Debug.Log("tagCloudSave : ||   login    uid : "+UID+ "存档的UID ：  "+ SaveManager.Instance.PlayerSave_Get_UID()); 
-        _plugin.Call("doAndroidCloudLogin", userOpenID, cs_userChannel, cs_token, cs_userChannel, cs_sign);
+        _plugin.Call("doAndroidCloudLogin", userOpenID, cs_userAppID, cs_token, cs_userChannel, cs_sign);
 
     }
 

@@ -1139,7 +1139,9 @@ public class ResultsGui : MenuPanel, IAdAccess
 	private static void SendAnalytics(string tries, string stageNumber, int percentage)
 	{
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("tries", AnalyticsManager.RoundDown(int.Parse(tries), 10).ToString());
+		// A tutorial's tries are the text "tutorial", sent as it is.
+		int triesNumber;
+		parameters.Add("tries", int.TryParse(tries, out triesNumber) ? AnalyticsManager.RoundDown(triesNumber, 10).ToString() : tries);
 		parameters.Add("percent", AnalyticsManager.RoundDown(percentage, 10).ToString());
 
 		AnalyticsManager.LogEvent("sharePressed", parameters);
@@ -1452,6 +1454,8 @@ public class ResultsGui : MenuPanel, IAdAccess
 			}
 			else
 			{
+				// Not paid, so the button works again once coins are bought.
+				ifPressed = true;
 				int difference = (int)Mathf.Abs(totalCoins - checkpointCost);
 
 				Hashtable data = new Hashtable();
@@ -1540,7 +1544,7 @@ public class ResultsGui : MenuPanel, IAdAccess
 
 	IEnumerator AdCheckCor()
 	{
-		yield return 5;
+		yield return new WaitForSeconds(5);
 		ADMgr.Instance.OnViewShow();
 	}
 

@@ -841,13 +841,12 @@ public class SaveData
 		}
 		this.purchasedPacks = new List<int>(other.PurchasedPacks);
 		this.progress = new Dictionary<SaveData.LevelId, SaveData.LevelProgressSave>();
-		foreach (SaveData.LevelId key in other.progress.Keys)
+		foreach (SaveData.LevelId key in other.Progress.Keys)
 		{
 			// Each level's progress is cloned through the copy constructor, so editing a level in
-			// the copy leaves the source's coin set and lane records untouched. This loop reads
-			// the raw other.progress field, so a source whose progress was never set throws here
-			// instead of getting the lazy default.
-			this.progress.Add(new SaveData.LevelId(key), new SaveData.LevelProgressSave(other.progress[key]));
+			// the copy leaves the source's coin set and lane records untouched. A source whose
+			// progress was never set gets the lazy default.
+			this.progress.Add(new SaveData.LevelId(key), new SaveData.LevelProgressSave(other.Progress[key]));
 		}
 		this.dailyChallenge = new SaveData.DailyChallengeSave(other.DailyChallenge);
 		this.dailyChallengeRecords = new Dictionary<DailyChallengeDifficulty, SaveData.DailyChallengeRecord>();
@@ -860,9 +859,8 @@ public class SaveData
 		{
 			this.TutorialProgress.Add(key3, new SaveData.TutorialProgressSave(other.TutorialProgress[key3]));
 		}
-		// The gift dictionary is assigned by reference, not copied, so the copy and the source
-		// share one dictionary and a change through either shows in both.
-		this.winLevelGiftDict = other.winLevelGiftDict;
+		// The gift dictionary is copied, so a change through either does not show in the other.
+		this.winLevelGiftDict = new Dictionary<int, bool>(other.WinLevelGiftDict);
 		this.expand = new SaveData.ExpandSave(other.Expand);
 	}
 

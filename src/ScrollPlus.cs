@@ -33,10 +33,10 @@ public class ScrollPlus : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
         // half-page shift on the next line.
         pivotTrans.pivot = new Vector2(0, 0.5f);
         slotParent.transform.localPosition -= new Vector3(1,0,0) * range.x / 2;
-        maxX = 0;
-        // Example: 4 pages 300 wide give minX = -900 and maxX = 0, so a drag cannot pass the first
-        // or last page.
-        minX = -(slotParent.transform.childCount - 1) * range.x;
+        maxX = -range.x / 2;
+        // Example: 4 pages 300 wide give minX = -1050 and maxX = -150, the snapped spots of the last
+        // and first page, so a drag cannot pass the first or last page.
+        minX = -(slotParent.transform.childCount - 1) * range.x - range.x / 2;
         // A drag must pass a fifth of a page from the snapped spot to change page, for example 60
         // units on a 300-wide page.
         sensitivityX = range.x / 5;      
@@ -70,7 +70,7 @@ public class ScrollPlus : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
     {
         Debug.Log("OnEndDrag" + offsetX);
         int preShowIndex = currentShowIndex;
-        var tempX = slotParent.transform.localPosition.x - range.x / 2;
+        var tempX = slotParent.transform.localPosition.x;
         // Snapped spot of the current page, plus or minus the sensitivity margin.
         var leftBoard = -(currentShowIndex) * range.x - range.x / 2 - sensitivityX;
         var rightBoard = -(currentShowIndex) * range.x - range.x / 2 + sensitivityX;
@@ -87,7 +87,7 @@ public class ScrollPlus : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
         currentShowIndex = Mathf.Clamp(currentShowIndex, 0, slotParent.transform.childCount - 1);
         // Dots change only once the snap finishes. preShowIndex was saved before the index
         // changed, so the old dot gets reset.
-        slotParent.transform.DOMoveX(-currentShowIndex * range.x - range.x / 2, 0.2f).OnUpdate(() => { debugText = "正在修正"; }).OnComplete(() => 
+        slotParent.transform.DOLocalMoveX(-currentShowIndex * range.x - range.x / 2, 0.2f).OnUpdate(() => { debugText = "正在修正"; }).OnComplete(() => 
         {
             debugText = "修正完成";
             ResetCircle(preShowIndex);

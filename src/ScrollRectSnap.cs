@@ -56,7 +56,7 @@ public class ScrollRectSnap : MonoBehaviour {
         scroll = gameObject.GetComponent<ScrollRect>();
         scroll.inertia = true;
         //Calculate the step size for snapping 
-        if (screens > 0)
+        if (screens > 1)
         {
             points = new float[screens];
             // With screens = 5 the step is 0.25, giving points 0, 0.25, 0.5, 0.75, 1.

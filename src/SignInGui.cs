@@ -117,8 +117,9 @@ public class SignInGui : MenuPanel
         }
         else
         {
-            // Only one sign-in per calendar day, compared by year, month and day.
-            if(isOneDay(SaveManager.Instance.ExpandSave_Get_cnLastSignInDay(), ActivityDateCenter.Instance.GetCurrentTime()))
+            // Only one sign-in per calendar day, compared by year, month and day, and none after the
+            // last unit.
+            if(isOneDay(SaveManager.Instance.ExpandSave_Get_cnLastSignInDay(), ActivityDateCenter.Instance.GetCurrentTime()) || cnActivitySignDay >= signInUnitList.Count)
             {
                 signInBtn.interactable = false;
             }
@@ -154,11 +155,12 @@ public class SignInGui : MenuPanel
 
     private void SignInBtn_onClick()
     {
-        // The button is disabled only after the 0.2 s scale tween ends, so a second tap before
-        // then signs in again.
-        signInBtn.transform.DOScale(Vector3.one * 1.1f, 0.2f).OnComplete(() => { signInBtn.interactable = false; });
-        // Indexes by the signed-day count before incrementing; after the last unit this index is
-        // out of range.
+        // The button is disabled at once, so a second tap during the 0.2 s scale tween does not
+        // sign again.
+        signInBtn.interactable = false;
+        signInBtn.transform.DOScale(Vector3.one * 1.1f, 0.2f);
+        // Indexes by the signed-day count before incrementing; Start keeps the button disabled
+        // once every unit is signed.
         signInUnitList[cnActivitySignDay].ShowGotTagAnim();
         cnActivitySignDay += 1;
         SaveManager.Instance.ExpandSave_Set_cnLastSignInDay(ActivityDateCenter.Instance.GetCurrentTime());

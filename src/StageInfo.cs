@@ -49,6 +49,7 @@ public class StageInfo : MonoBehaviour {
     public void ShowForTutorial(string message)
     {
         packNameText.text = string.Empty;
+        stageNumberText.text = message;
         triesText.text = string.Empty;
     }
 

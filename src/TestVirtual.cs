@@ -5,9 +5,8 @@ public class TestVirtual : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The long argument is read as 100-nanosecond ticks counted from DateTime.MinValue, not as
-        // seconds.
-        var dateTime = new System.DateTime(1607070172);
+        // The value is Unix seconds, added to the 1970 epoch.
+        var dateTime = new System.DateTime(1970, 1, 1).AddSeconds(1607070172);
         Debug.Log("dateTime : " + dateTime);
     }
 

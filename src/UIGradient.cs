@@ -18,14 +18,16 @@ public class UIGradient : MonoBehaviour
 
     public void Awake()
     {
-        // The list is built once, so graphics added later get no gradient.
+        // The list is built here and again on each re-enable, so graphics added later get no
+        // gradient until then.
         graphicList = gameObject.GetComponentsInChildren<Graphic>().ToList();
     }
 
-    public void Enable()
+    public void OnEnable()
     {
         if (isInited == true)
         {
+            graphicList = gameObject.GetComponentsInChildren<Graphic>().ToList();
             AddGradient();
         }
     }
@@ -74,7 +76,7 @@ public class UIGradient : MonoBehaviour
                 }
             }
             graphicList.Clear();
-            // After this, graphicList is null, and later AddGradient calls add nothing.
+            // After this, graphicList is null until OnEnable builds it again.
             graphicList = null;
         }
     }

@@ -83,9 +83,9 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration) =>
-            DOTween.Add(new ValueTweener<float>(() => target.position.x,
-                x => { if (target != null) target.position = new Vector3(x, target.position.y, target.position.z); },
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
+            DOTween.Add(new ValueTweener<float>(() => target.localPosition.x,
+                x => { if (target != null) target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z); },
                 endValue, duration, Mathf.Lerp));
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>

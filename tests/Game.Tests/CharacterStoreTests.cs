@@ -83,6 +83,10 @@ public class CharacterStoreTests : TestScene
         Assert.Equal(Products.OneMonthNoAd, oneMonth.productToBuy);
         Assert.Equal("6¥", oneMonth.buyText.text);
         Assert.False(oneMonth.countTag.gameObject.activeSelf);
+        small.gameObject.SetActive(false);
+        EngineLoop.Step();
+        small.gameObject.SetActive(true);
+        Assert.NotNull(small.buyText.GetComponent<BaseGradient>());
 
         small.ButtonBuyPressed();
         var billing = (Microtransactions.UnpaidStore)PluginManager.Instance.Microtransactions;

@@ -136,7 +136,7 @@ public class GameSceneTests : TestScene
     [Fact]
     public void AFailedStageRestartsFromItsCheckpointForCoinsOrReturnsToTheMenu()
     {
-        ResultsGui results = Game.FailFirstStagePastItsCheckpoint(100);
+        ResultsGui results = Game.FailFirstStagePastItsCheckpoint();
         Checkpoint checkpoint = GameController.Instance.playStatsController.lastCheckpoint;
         Assert.Equal(1, checkpoint.lastCheckpointValue);
         Assert.Same(results, Game.Screen);
@@ -147,6 +147,11 @@ public class GameSceneTests : TestScene
         Assert.True(checkpointButton.gameObject.activeSelf && checkpointButton.costObject.activeSelf);
         Assert.Equal(ConfigDatabase.Instance.GetCheckpointCostForValue(1).ToString(), checkpointButton.checkpointCostText.text);
 
+        SaveManager.Instance.ReduceCoins(SaveManager.Instance.GetTotalCollectedCoins());
+        results.ButtonCheckpointPressed();
+        Assert.IsType<NotEnoughCoinsPopup>(Game.Popup);
+        Game.Popup.ButtonCloseCurrentPopup();
+        SaveManager.Instance.AddCoinsOutsideOfStage(100);
         int coins = SaveManager.Instance.GetTotalCollectedCoins();
         results.ButtonCheckpointPressed();
         EngineLoop.Run(3);

@@ -26,6 +26,7 @@ public class LevelSelectTests : TestScene
         Assert.Equal(9, buttons.Length);
         Assert.Equal(new[] { "1", "100%" }, new[] { buttons[0].levelNumberText.text, buttons[0].progressText.text });
         Assert.Equal("46%", buttons[1].progressText.text);
+        Assert.Equal(new[] { false, false, true }, buttons.Take(3).Select(b => b.lockObject.activeSelf));
         Assert.Equal("Pack 1", levelSelect.levelPackNameText.text);
 
         levelSelect.ButtonNextLevelPack();
@@ -54,6 +55,8 @@ public class LevelSelectTests : TestScene
         EngineLoop.Run(3);
         Assert.Equal(1, GameController.Instance.tutorialData.sectionNumber);
         Assert.IsType<IngameGui>(Game.Screen);
+        Game.Find<IngameGui>().ShowTutorialStageInfo("Tutorial");
+        Assert.Equal("Tutorial", Game.Find<IngameGui>().stageInfo.stageNumberText.text);
     }
 
     [Fact]

@@ -39,6 +39,9 @@ public class MenuTests : TestScene
         levelSelect.ButtonBackToPreviousScreen();
         Assert.Same(main, Game.Screen);
         Assert.True(main.Animator.GetBool("Open"));
+        AdvertManager.Instance.requests.Clear();
+        EngineLoop.Run(9);
+        Assert.Single(AdvertManager.Instance.requests, "RefreshCoinRewards");
     }
 
     [Fact]

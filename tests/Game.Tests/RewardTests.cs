@@ -31,6 +31,8 @@ public class RewardTests : TestScene
         EngineLoop.Run(1);
         Assert.Equal(3, SaveManager.Instance.ExpandSave_Get_cnActivitySignInDay());
         Assert.Equal(50, SaveManager.Instance.GetTotalCollectedCoins());
+        EngineLoop.Run(60);
+        Assert.True(ActivityDateCenter.Instance.GetCurrentTime() > System.DateTime.Now.AddSeconds(30));
 
         signIn.ButtonBackToPreviousScreen();
         Game.Find<MainMenuGui>().ButtonToArtSignIn();
@@ -103,6 +105,8 @@ public class RewardTests : TestScene
         Assert.False(machine.b0_btn.interactable);
         Assert.True(machine.handler.gameObject.activeSelf);
         EngineLoop.Run(1);
+        OneArmSlot reel = machine.handler.slots[0];
+        Assert.All(reel.contentList.Skip(1), (c, i) => Assert.Equal(reel.contentHeight + reel.spacing, reel.contentList[i].transform.localPosition.y - c.transform.localPosition.y, 2));
         machine.b1_btn.Press();
         Assert.Equal(3, machine.ResidueDegree);
         FinishSpin(machine);
