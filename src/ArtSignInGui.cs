@@ -162,10 +162,10 @@ public class ArtSignInGui : MenuPanel
         if (!SaveManager.Instance.HasOwnedCharacter(CharacterId.GodOfWealth))
         {
             //调支付接口
-            int outId = discountRateList[currentSignDays];
+            int discountRate = discountRateList[currentSignDays];
             // Price is 9 times the rate as a percentage, e.g. day 3 gives rate 85 and 9 × 0.85 =
             // 7.65, sent with two decimals.
-            float money = 9 * ((float)outId / 100);
+            float money = 9 * ((float)discountRate / 100);
             Plugin_Miririo.Instance.BuyFreedom(Products.TheGodOfWealthFree.ToString(), "财神皮肤", money.ToString("F2"), "sp1020201207", "59", string.Empty, "59");
         }
         else
@@ -309,10 +309,10 @@ public class ArtSignInGui : MenuPanel
     }
     private void RefreshDiscountText()
     {
-        int outId = discountRateList[currentSignDays];
+        int discountRate = discountRateList[currentSignDays];
         // A rate of 100 means no discount, so both discount labels are hidden and the full price
         // of 9 is shown.
-        if (outId == 100)
+        if (discountRate == 100)
         {
             discountText.gameObject.SetActive(false);
             discount2Text.gameObject.SetActive(false);
@@ -322,9 +322,9 @@ public class ArtSignInGui : MenuPanel
         {
             discountText.gameObject.SetActive(true);
             discount2Text.gameObject.SetActive(true);
-            discountText.text = outId.ToString() + "折";
-            discount2Text.text = outId.ToString() + "折";
-            float money = 9 * ((float)outId / 100);
+            discountText.text = discountRate.ToString() + "折";
+            discount2Text.text = discountRate.ToString() + "折";
+            float money = 9 * ((float)discountRate / 100);
             priceText.text = money.ToString("F2") + "元购买";
         }
     }

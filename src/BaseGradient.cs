@@ -19,10 +19,10 @@ public class BaseGradient : BaseMeshEffect
         _mUIVertex = default(UIVertex);
     }
 
-    public void SetScrollViewGradient(ScrollViewGradient tmp, UIGradient tmp2)
+    public void SetScrollViewGradient(ScrollViewGradient scrollView, UIGradient gradient)
     {
-        scrollViewGradient = tmp;
-        uiGradient = tmp2;
+        scrollViewGradient = scrollView;
+        uiGradient = gradient;
     }
 
     private UIVertex oriUIVertex = new UIVertex();

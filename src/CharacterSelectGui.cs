@@ -561,18 +561,18 @@ public class CharacterSelectGui : MenuPanel {
     }
 
     public Database.CharacterEntry[] CorrectGetAllCharacters_byChineseZodiac() {
-        Database.CharacterEntry[] array = Database.Instance.GetAllCharacters();
+        Database.CharacterEntry[] allCharacters = Database.Instance.GetAllCharacters();
 
-        List<Database.CharacterEntry> list = new List<Database.CharacterEntry>();
+        List<Database.CharacterEntry> withoutZodiac = new List<Database.CharacterEntry>();
         if (disableChineseZodiac) {
-            for (int i = 0; i < array.Length; i++) {
-                if (!array[i].character.zodiac)
-                    list.Add(array[i]);
+            for (int i = 0; i < allCharacters.Length; i++) {
+                if (!allCharacters[i].character.zodiac)
+                    withoutZodiac.Add(allCharacters[i]);
             }
         } else {
-            return array;
+            return allCharacters;
         }
 
-        return list.ToArray();
+        return withoutZodiac.ToArray();
     }
 }

@@ -32,10 +32,10 @@ public class CheckGameStatus : MonoBehaviour
         set
         {
             discounting = value;
-            int num = 0;
+            int savedFlag = 0;
             if (discounting)
-                num = 1;
-            SaveManager.Instance.DailyChallengeSave_Set_todayDiscount(num);
+                savedFlag = 1;
+            SaveManager.Instance.DailyChallengeSave_Set_todayDiscount(savedFlag);
         }
     }
     /// <summary>

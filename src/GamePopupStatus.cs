@@ -81,15 +81,15 @@ public class GamePopupStatus : MonoBehaviour
         if (!GameTimeMgr.Instance.CheckIsNewDay() && rand <= discountRate)
         {
             Debug.Log("触发打折事件");
-            int flag = UnityEngine.Random.Range(1, 100);
+            int rateRoll = UnityEngine.Random.Range(1, 100);
             ProductRate rate;
-            // flag is 1 to 99: 1 to 49 gives per90 (49 values), 50 to 94 gives per80 (45), and 95
+            // rateRoll is 1 to 99: 1 to 49 gives per90 (49 values), 50 to 94 gives per80 (45), and 95
             // to 99 gives per70 (5).
-            if (flag < 50)
+            if (rateRoll < 50)
             {
                 rate = ProductRate.per90;
             }
-            else if (flag < 95)
+            else if (rateRoll < 95)
             {
                 rate = ProductRate.per80;
             }

@@ -36,7 +36,7 @@ public class GiftGui : MenuPanel
 		this.RefreshCoins();
 		// Each open starts a new refresh loop; OnWillClose stops it, so reopening does not stack
 		// loops.
-		base.StartCoroutine(this.UpdateCoins());
+		StartCoroutine(this.UpdateCoins());
 		AnalyticsManager.LogEvent("StorePressed", "totalCoins", string.Empty + AnalyticsManager.RoundDown(SaveManager.Instance.GetTotalCollectedCoins(), 10));
 		NotEnoughCoinsPopup.isNotEnoughOpen = false;
 	}
@@ -44,11 +44,11 @@ public class GiftGui : MenuPanel
 	public override void OnWillClose()
 	{
 		base.OnWillClose();
-		base.StopAllCoroutines();
-		RiseUp instance = RiseUp.instance;
-		if (instance != null)
+		StopAllCoroutines();
+		RiseUp riseUp = RiseUp.instance;
+		if (riseUp != null)
 		{
-			instance.SlideUp();
+			riseUp.SlideUp();
 		}
 	}
 
@@ -105,14 +105,14 @@ public class GiftGui : MenuPanel
 	{
 		SaveManager.Instance.AddCoinsOutsideOfStage(amount);
 		this.RefreshCoins();
-		string text = string.Format(LanguageManager.Instance.GetTextValue("Store.Popup.CoinsBought.Message"), amount);
-		string text2 = LanguageManager.Instance.GetTextValue("Popup.Generic.Ok");
-		base.MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, text, 1, new Color[]
+		string message = string.Format(LanguageManager.Instance.GetTextValue("Store.Popup.CoinsBought.Message"), amount);
+		string okButton = LanguageManager.Instance.GetTextValue("Popup.Generic.Ok");
+		MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, message, 1, new Color[]
 		{
 			Database.Instance.GetColor(ColorType.ButtonGreen)
 		}, new string[]
 		{
-			text2
+			okButton
 		}, delegate(int index)
 		{
 			this.MenuSystem.popupLayer.CloseCurrent();
@@ -135,14 +135,14 @@ public class GiftGui : MenuPanel
 	{
 		SaveManager.Instance.AddCoinsOutsideOfStage(amount);
 		this.RefreshCoins();
-		string textValue = LanguageManager.Instance.GetTextValue("Popup.Generic.RewardVideoSucces");
-		string textValue2 = LanguageManager.Instance.GetTextValue("Popup.Generic.Ok");
-		base.MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, textValue, 1, new Color[]
+		string message = LanguageManager.Instance.GetTextValue("Popup.Generic.RewardVideoSucces");
+		string okButton = LanguageManager.Instance.GetTextValue("Popup.Generic.Ok");
+		MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, message, 1, new Color[]
 		{
 			Color.green
 		}, new string[]
 		{
-			textValue2
+			okButton
 		}, delegate(int index)
 		{
 			MenuController.Instance.MenuSystem.popupLayer.CloseCurrent();
@@ -152,20 +152,20 @@ public class GiftGui : MenuPanel
 
 	public void DayGift()//每日登陆奖励方法                                     
 	{
-		string textValue = "每日登录抽奖得金币！";
-		string textValue2 = "立即抽奖";
-		base.MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, textValue, 1, new Color[]
+		string message = "每日登录抽奖得金币！";
+		string drawButton = "立即抽奖";
+		MenuSystem.ShowPopupMessage(MessagePopup.IconType.Coins, message, 1, new Color[]
 		{
 			Color.green
 		}, new string[]
 		{
-			textValue2
+			drawButton
 		}, delegate(int index)
 		{
 			MenuController.Instance.MenuSystem.popupLayer.CloseCurrent();
 			// Invoke looks the method up by name, so renaming GiftCoins silently stops the reward;
 			// the 1.5 s delay lets the popup close first.
-			base.Invoke("GiftCoins", 1.5f);
+			Invoke("GiftCoins", 1.5f);
 		});
 	}
 
@@ -180,26 +180,26 @@ public class GiftGui : MenuPanel
 		}
 		else
 		{
-			// Range with ints excludes 100, so num is 0..99 and exactly one branch below matches:
+			// Range with ints excludes 100, so roll is 0..99 and exactly one branch below matches:
 			// 10% give 10 coins, 20% give 20, 40% give 30, 20% give 40, 10% give 50.
-			int num = UnityEngine.Random.Range(0, 100);
-			if (num < 10)
+			int roll = UnityEngine.Random.Range(0, 100);
+			if (roll < 10)
 			{
 				this.AddCoins(10);
 			}
-			if (num >= 10 && num < 30)
+			if (roll >= 10 && roll < 30)
 			{
 				this.AddCoins(20);
 			}
-			if (num >= 30 && num < 70)
+			if (roll >= 30 && roll < 70)
 			{
 				this.AddCoins(30);
 			}
-			if (num >= 70 && num < 90)
+			if (roll >= 70 && roll < 90)
 			{
 				this.AddCoins(40);
 			}
-			if (num >= 90 && num < 100)
+			if (roll >= 90 && roll < 100)
 			{
 				this.AddCoins(50);
 			}

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.AccessControl;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -58,8 +57,8 @@ public class GiftPackGui : MenuPanel
 		{
 			Instance = this;
 		}
-		buyBtn.onClick.AddListener(new UnityAction(BuyCurrentGift_onClick));
-		changeBtn.onClick.AddListener(new UnityAction(ChangeGift_onClick));
+		buyBtn.onClick.AddListener(BuyCurrentGift_onClick);
+		changeBtn.onClick.AddListener(ChangeGift_onClick);
 		changeText.text = "-" + costCoinNum.ToString();
 	}
 
@@ -80,19 +79,19 @@ public class GiftPackGui : MenuPanel
 		Debug.Log("超值礼包BuySuccessCallback");
 		if (productId != null)
 		{
-			Dictionary<string, int> dictionary = new Dictionary<string, int>(8);
-			dictionary.Add("svCoin1200", 0);
-			dictionary.Add("svCoin0800", 1);
-			dictionary.Add("svCoin0400", 2);
-			dictionary.Add("svBulb_0", 3);
-			dictionary.Add("svBurden_0", 4);
-			dictionary.Add("svPlazma_0", 5);
-			dictionary.Add("svSirius_0", 6);
-			dictionary.Add("svSpeedy_0", 7);
-			int num;
-			if (dictionary.TryGetValue(productId, out num))
+			Dictionary<string, int> productIndices = new Dictionary<string, int>(8);
+			productIndices.Add("svCoin1200", 0);
+			productIndices.Add("svCoin0800", 1);
+			productIndices.Add("svCoin0400", 2);
+			productIndices.Add("svBulb_0", 3);
+			productIndices.Add("svBurden_0", 4);
+			productIndices.Add("svPlazma_0", 5);
+			productIndices.Add("svSirius_0", 6);
+			productIndices.Add("svSpeedy_0", 7);
+			int productIndex;
+			if (productIndices.TryGetValue(productId, out productIndex))
 			{
-				switch (num)
+				switch (productIndex)
 				{
 				// No key maps to 8, so this case is never reached.
 				case 8:
@@ -134,9 +133,9 @@ public class GiftPackGui : MenuPanel
 		}
 		// The daily count is decremented with no floor; once it is 0 or less RefreshGift shows the
 		// sold-out state.
-		int num2 = SaveManager.Instance.DailyChallengeSave_Get_buyGiftPack();
-		num2--;
-		SaveManager.Instance.DailyChallengeSave_Set_buyGiftPack(num2);
+		int buyTimesLeft = SaveManager.Instance.DailyChallengeSave_Get_buyGiftPack();
+		buyTimesLeft--;
+		SaveManager.Instance.DailyChallengeSave_Set_buyGiftPack(buyTimesLeft);
 		RefreshCoins();
 		// Removing the bought offer keeps it from coming round again this session.
 		itemProductsList.Remove(currentProduct);
@@ -172,9 +171,8 @@ public class GiftPackGui : MenuPanel
 	/// </summary>
 	private ItemProduct GetItemProductFromList()
 	{
-		ItemProduct itemProduct = null;
 		Queue<ItemProduct> queue = new Queue<ItemProduct>(this.itemProductsList);
-		itemProduct = queue.Dequeue();
+		ItemProduct itemProduct = queue.Dequeue();
 		queue.Enqueue(itemProduct);
 		this.itemProductsList = new List<ItemProduct>(queue);
 		return itemProduct;
@@ -205,14 +203,7 @@ public class GiftPackGui : MenuPanel
 		// out.
 		if (currentProduct != null)
 		{
-			Debug.Log(string.Concat(new object[]
-			{
-				"超值礼包",
-				currentProduct.productId,
-				currentProduct.productCoin,
-				currentProduct.productPrice,
-				currentProduct.productDes
-			}));
+			Debug.Log("超值礼包" + currentProduct.productId + currentProduct.productCoin + currentProduct.productPrice + currentProduct.productDes);
 			Plugin_Miririo.Instance.Buy(currentProduct.productId);
 		}
 	}
@@ -271,36 +262,36 @@ public class GiftPackGui : MenuPanel
 	private void InitProductList()
 	{
 		itemProductsList = data.productList;
-		List<ItemProduct> list = new List<ItemProduct>();
+		List<ItemProduct> ownedSkins = new List<ItemProduct>();
 		foreach (ItemProduct item in itemProductsList)
 		{
 			if (item.productId == "svBulb_0" && SaveManager.Instance.HasOwnedCharacter(CharacterId.Bulb))
 			{
-				list.Add(item);
+				ownedSkins.Add(item);
 			}
 			if (item.productId == "svBurden_0" && SaveManager.Instance.HasOwnedCharacter(CharacterId.Burden))
 			{
-				list.Add(item);
+				ownedSkins.Add(item);
 			}
 			if (item.productId == "svPlazma_0" && SaveManager.Instance.HasOwnedCharacter(CharacterId.Plazma))
 			{
-				list.Add(item);
+				ownedSkins.Add(item);
 			}
 			if (item.productId == "svSirius_0" && SaveManager.Instance.HasOwnedCharacter(CharacterId.Sirius))
 			{
-				list.Add(item);
+				ownedSkins.Add(item);
 			}
 			if (item.productId == "svSpeedy_0" && SaveManager.Instance.HasOwnedCharacter(CharacterId.Speedy))
 			{
-				list.Add(item);
+				ownedSkins.Add(item);
 			}
 		}
 		// Removal happens after the loop because changing a list while enumerating it throws.
-		if (list.Count > 0)
+		if (ownedSkins.Count > 0)
 		{
-			foreach (ItemProduct item2 in list)
+			foreach (ItemProduct ownedSkin in ownedSkins)
 			{
-				itemProductsList.Remove(item2);
+				itemProductsList.Remove(ownedSkin);
 			}
 		}
 		Debug.Log("超值礼包InitProductList Finished.");

@@ -220,8 +220,7 @@ public class IngameGui : MenuPanel, IInputListener
             // Controller help appears only in the first two tutorial sections and only on PC.
             if(GameController.Instance.tutorialData.sectionNumber <=2)
             {
-                PlatformTypes? val = PlatformChecker.PlatformType;
-                if(val == PlatformTypes.PC)
+                if(PlatformChecker.PlatformType == PlatformTypes.PC)
                 {
                     tutorialControllerHelp.SetActive(true);
                 }
@@ -386,7 +385,6 @@ public class IngameGui : MenuPanel, IInputListener
         GameController.Instance.PlayStats.shields = 1;
         GameController.Instance.PlayStats.shieldsBought = 1;
         // Coins are untouched and no cost is remembered, so this shield is free.
-        totalCoins = totalCoins;
         currentSelectedShieldCoinValue = 0;
     }
 
@@ -648,17 +646,17 @@ public class IngameGui : MenuPanel, IInputListener
             }
             if (inputType == InputEventType.InputDown) {
 
-                float time1 = GameController.Instance.ballController.BeatTime;
-                float time2 = GameController.Instance.ballController.JumpTime;
+                float beatTime = GameController.Instance.ballController.BeatTime;
+                float jumpTime = GameController.Instance.ballController.JumpTime;
                 float epsilon = GameController.Instance.ballController.Epsilon;
 
                 // A tap is on time when beat and jump times differ by less than Epsilon: green and
                 // normal size, otherwise red and larger.
-                bool result = (Mathf.Abs (time1 - time2) < epsilon);
+                bool onTime = (Mathf.Abs (beatTime - jumpTime) < epsilon);
 
                 Color color = Color.red;
 
-                if (result) {
+                if (onTime) {
                     color = Color.green;
                 }
                 tapCircle.gameObject.SetActive (true);
@@ -668,7 +666,7 @@ public class IngameGui : MenuPanel, IInputListener
                 // the finger.
                 RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.transform as RectTransform, inputPos, canvas.worldCamera, out posInRect);
                 tapCircle.transform.localPosition = posInRect;
-                tapCircle.Play (color, !result);
+                tapCircle.Play (color, !onTime);
 
             }
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -12,14 +11,14 @@ public class OneArmHandler : MonoBehaviour
 {
     private void Awake()
 	{
-		gain_btn.onClick.AddListener(new UnityAction(GainBtn_onClick));
-		stop_btn.onClick.AddListener(new UnityAction(StopBtn_onClick));
-		slots = new List<OneArmSlot>(base.GetComponentsInChildren<OneArmSlot>());
+		gain_btn.onClick.AddListener(GainBtn_onClick);
+		stop_btn.onClick.AddListener(StopBtn_onClick);
+		slots = new List<OneArmSlot>(GetComponentsInChildren<OneArmSlot>());
 	}
 
 	private void OnEnable()
 	{
-		base.StartCoroutine(PlaySlotsCor());
+		StartCoroutine(PlaySlotsCor());
 	}
 
     public Button gain_btn;
@@ -43,12 +42,11 @@ public class OneArmHandler : MonoBehaviour
 		myMachine.SendEvent_OnMachineChanged(true);
 		isStoped = false;
 		gain_btn.gameObject.SetActive(false);
-		yield break;
 	}
 
 	private void GainBtn_onClick()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		myMachine.PoolsGetGift();
 		myMachine.SendEvent_OnMachineChanged(false);
 	}
@@ -60,10 +58,10 @@ public class OneArmHandler : MonoBehaviour
 			return;
 		}
 		// The returned list must not be longer than slots.
-		List<int> list = myMachine.PoolsSelectGift();
-		for (int i = 0; i < list.Count; i++)
+		List<int> selectedGifts = myMachine.PoolsSelectGift();
+		for (int i = 0; i < selectedGifts.Count; i++)
 		{
-			slots[i].Stop(list[i]);
+			slots[i].Stop(selectedGifts[i]);
 		}
 		isStoped = true;
 	}

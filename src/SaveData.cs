@@ -823,11 +823,11 @@ public class SaveData
 		// existsVoiceType list is empty.
 		this.voiceMakerSettingsSave = new SaveData.VoiceMakerSave();
 		this.ownedMusicList = new List<SaveData.MusicSave>();
-		int num = 0;
-		while (num < other.OwnedMusicList.Count)
+		int musicIndex = 0;
+		while (musicIndex < other.OwnedMusicList.Count)
 		{
-			this.ownedMusicList.Add(new SaveData.MusicSave(other.OwnedMusicList[num]));
-			num++;
+			this.ownedMusicList.Add(new SaveData.MusicSave(other.OwnedMusicList[musicIndex]));
+			musicIndex++;
 		}
 		this.selectedMusic = new SaveData.SelectedMusicSave(other.SelectedMusic);
 		this.stats = new SaveData.StatsSave(other.Stats);
@@ -850,14 +850,14 @@ public class SaveData
 		}
 		this.dailyChallenge = new SaveData.DailyChallengeSave(other.DailyChallenge);
 		this.dailyChallengeRecords = new Dictionary<DailyChallengeDifficulty, SaveData.DailyChallengeRecord>();
-		foreach (DailyChallengeDifficulty key2 in other.DailyChallengeRecords.Keys)
+		foreach (DailyChallengeDifficulty difficulty in other.DailyChallengeRecords.Keys)
 		{
-			this.DailyChallengeRecords.Add(key2, new SaveData.DailyChallengeRecord(other.DailyChallengeRecords[key2]));
+			this.DailyChallengeRecords.Add(difficulty, new SaveData.DailyChallengeRecord(other.DailyChallengeRecords[difficulty]));
 		}
 		this.tutorialProgress = new Dictionary<int, SaveData.TutorialProgressSave>();
-		foreach (int key3 in other.TutorialProgress.Keys)
+		foreach (int tutorialSection in other.TutorialProgress.Keys)
 		{
-			this.TutorialProgress.Add(key3, new SaveData.TutorialProgressSave(other.TutorialProgress[key3]));
+			this.TutorialProgress.Add(tutorialSection, new SaveData.TutorialProgressSave(other.TutorialProgress[tutorialSection]));
 		}
 		// The gift dictionary is copied, so a change through either does not show in the other.
 		this.winLevelGiftDict = new Dictionary<int, bool>(other.WinLevelGiftDict);

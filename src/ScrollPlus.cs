@@ -32,7 +32,7 @@ public class ScrollPlus : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
         // The clamp bounds and snap targets below are worked out for this pivot and for the
         // half-page shift on the next line.
         pivotTrans.pivot = new Vector2(0, 0.5f);
-        slotParent.transform.localPosition -= new Vector3(1,0,0) * range.x / 2;
+        slotParent.transform.localPosition -= Vector3.right * range.x / 2;
         maxX = -range.x / 2;
         // Example: 4 pages 300 wide give minX = -1050 and maxX = -150, the snapped spots of the last
         // and first page, so a drag cannot pass the first or last page.
@@ -42,12 +42,12 @@ public class ScrollPlus : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
         sensitivityX = range.x / 5;      
         for (int i = 0; i < slotParent.transform.childCount; i++)
         {
-            var temp = Instantiate(circlePrefab.gameObject);
-            temp.transform.SetParent(circleAnchor.transform);
-            temp.transform.localPosition = Vector3.zero;
-            temp.transform.localScale = Vector3.one;
+            var circle = Instantiate(circlePrefab.gameObject);
+            circle.transform.SetParent(circleAnchor.transform);
+            circle.transform.localPosition = Vector3.zero;
+            circle.transform.localScale = Vector3.one;
 
-            circleList.Add(temp.transform);
+            circleList.Add(circle.transform);
         }
 
         ShowCircle(currentShowIndex);

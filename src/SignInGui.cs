@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Timers;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -49,7 +48,7 @@ public class SignInGui : MenuPanel
 
 
 
-    private float gotOfWealthPrice = 9f;
+    private float godOfWealthPrice = 9f;
 	/// <summary>
 	/// Percent of full price by days signed; day 0 pays 100% of 9, from day 6 on 66%, e.g. 9 × 66 ×
 	/// 0.01 = 5.94.
@@ -62,8 +61,8 @@ public class SignInGui : MenuPanel
 		{
 			instance = this;
 		}
-        signInBtn.onClick.AddListener(new UnityAction(SignInBtn_onClick));
-        buyBtn.onClick.AddListener(new UnityAction(BuyMoreRewards_onClick));
+        signInBtn.onClick.AddListener(SignInBtn_onClick);
+        buyBtn.onClick.AddListener(BuyMoreRewards_onClick);
 		// Static event: each instance's Awake adds a handler that is never removed.
 		soundAction += PlaySignInSound;
 	}
@@ -179,7 +178,7 @@ public class SignInGui : MenuPanel
     }
     private void BuyMoreRewards_onClick()
     {
-        Plugin_Miririo.Instance.BuyFreedom(Products.TheGodOfWealthFree.ToString(), "财神皮肤", (gotOfWealthPrice * discountList[Mathf.Min(cnActivitySignDay, discountList.Count - 1)] * 0.01).ToString(), "sp1020201207", "59", string.Empty, "59");
+        Plugin_Miririo.Instance.BuyFreedom(Products.TheGodOfWealthFree.ToString(), "财神皮肤", (godOfWealthPrice * discountList[Mathf.Min(cnActivitySignDay, discountList.Count - 1)] * 0.01).ToString(), "sp1020201207", "59", string.Empty, "59");
     }
 
     public void BuyMoreRewads_Success_Callback()

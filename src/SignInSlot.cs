@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -36,7 +35,7 @@ public class SignInSlot : MonoBehaviour
 
 	private void Awake()
 	{
-		this.signButton.onClick.AddListener(new UnityAction(this.SignBtn_onClick));
+		this.signButton.onClick.AddListener(this.SignBtn_onClick);
 	}
 
 	public void Init(SignInSlot.SignInSlotStatus _status)
@@ -112,9 +111,9 @@ public class SignInSlot : MonoBehaviour
 		// With three items and not signed, show item 2 until Kid is owned, then item 0.
 		if (this.showList.Length > 2 && myStatus != SignInSlotStatus.IsSigned)
 		{
-			foreach (GameObject gameObject in this.showList)
+			foreach (GameObject item in this.showList)
 			{
-				gameObject.SetActive(false);
+				item.SetActive(false);
 			}
 			if (!SaveManager.Instance.HasOwnedCharacter(CharacterId.Kid))
 			{

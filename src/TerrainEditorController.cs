@@ -68,7 +68,7 @@ public class TerrainEditorController : MonoBehaviour
         level = Instantiate(levelPrefab);
         level.isInEditor = true;
         level.transform.parent = gameObjectCanvas.transform;
-        level.transform.localScale = new Vector3(1, 1, 1);
+        level.transform.localScale = Vector3.one;
 
         checkpointValues = new Dictionary<Position, int>();
 
@@ -100,9 +100,9 @@ public class TerrainEditorController : MonoBehaviour
         {
             if (!TerrainEditorCameraController.Instance.cameraMoving)
             {
-                Vector3 mousePositionVector3 = TerrainEditorInput.GetPointerPosition();
+                Vector3 pointerPosition = TerrainEditorInput.GetPointerPosition();
                 float z = gameObjectCanvas.transform.position.z - mainCamera.transform.position.z;
-                Vector3 actualPosition = new Vector3(mousePositionVector3.x, mousePositionVector3.y, z);
+                Vector3 actualPosition = new Vector3(pointerPosition.x, pointerPosition.y, z);
 
                 // Taps at or above the panel's block edge fall on the GUI and do not select a
                 // cell.
