@@ -34,7 +34,7 @@ public class LevelGrid : MonoBehaviour {
 
 			// Each button gets its saved points, stars, lock state and progress, with percent
 			// rounded, e.g. 0.456 becomes 46.
-			LevelButton levelButton = Instantiate(levelButtonprefab) as LevelButton;
+			LevelButton levelButton = Instantiate(levelButtonprefab);
 			levelButton.transform.SetParent(gridLayout.transform);
 			levelButton.transform.localScale = Vector3.one;
 			levelButton.Setup(levelSelectGui, levelPack.levelResources[i], packNumber, i, pointGet, pointNeed,

@@ -393,8 +393,8 @@ public class ResultsGui : MenuPanel, IAdAccess
 
 
 
-	public static Action<int> onLightUpStarsEvent = new Action<int>(LightUpStars);
-	public static Action<int> onCoinAnimationFinishedEvent = new Action<int>(CoinAnimationFinished);
+	public static Action<int> onLightUpStarsEvent = LightUpStars;
+	public static Action<int> onCoinAnimationFinishedEvent = CoinAnimationFinished;
 	static void LightUpStars(int value)
 	{
 
@@ -788,7 +788,7 @@ public class ResultsGui : MenuPanel, IAdAccess
 
 	void SetupDailyProgress()
 	{
-		float bestPercentage = (float)SaveManager.Instance.GetDailyChallengePercentage() / 100f;
+		float bestPercentage = SaveManager.Instance.GetDailyChallengePercentage() / 100f;
 		float currentPercentage = Mathf.RoundToInt(GameController.Instance.PlayStats.progress * 100f) / 100f;
 
 		bestDailyPercentProgress.SetProgress(bestPercentage);
@@ -1456,7 +1456,7 @@ public class ResultsGui : MenuPanel, IAdAccess
 			{
 				// Not paid, so the button works again once coins are bought.
 				ifPressed = true;
-				int difference = (int)Mathf.Abs(totalCoins - checkpointCost);
+				int difference = Mathf.Abs(totalCoins - checkpointCost);
 
 				Hashtable data = new Hashtable();
 				data.Add("difference", difference);

@@ -109,7 +109,7 @@ public class TestCloud
     public void DownLoad()
     {
         var cloudPath = Application.dataPath + cloudLoaction + archiveName;
-        var cloudString = default(string);
+        string cloudString = null;
         if (File.Exists(cloudPath))
         {
             SolmeRel.LoggerTag("cloudsave", "有云存档");
@@ -122,8 +122,6 @@ public class TestCloud
 
         if (cloudString != null)
         {
-
-            var gameSaveDataString = Path.Combine(AndroidStorage.GetInternalStoragePath(), gameDataSaveName);
             Plugin_Miririo.Instance.LoadSuccessUnityCallBack(cloudString);
         }
     }

@@ -15,9 +15,8 @@ public class TestCurve : MonoBehaviour
     void Update()
     {
         acc += Time.deltaTime;
-        var current = this.transform.localPosition.y;
         // acc * 0.5 brings t to 1 after 2 seconds. Lerp clamps t, so the object then stays at
         // endPoint.
-        this.transform.localPosition = Mathf.Lerp(0,endPoint,acc*0.5f) * new Vector3(0, 1, 0);
+        this.transform.localPosition = Mathf.Lerp(0,endPoint,acc*0.5f) * Vector3.up;
     }
 }

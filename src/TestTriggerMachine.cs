@@ -51,7 +51,7 @@ public class TestTriggerMachine : MonoBehaviour
         indexMove = 0;
         while (indexMove<sprites.Count)
         {
-            sprites[indexMove].transform.localPosition = new Vector3(sprites[indexMove].transform.localPosition.x, sprites[indexMove].transform.localPosition.y, sprites[indexMove].transform.localPosition.z) + new Vector3(0, 1, 0) * speed;
+            sprites[indexMove].transform.localPosition += Vector3.up * speed;
             indexMove++;
         }
     }

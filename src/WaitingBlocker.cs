@@ -28,7 +28,7 @@ public class WaitingBlocker : MonoBehaviour
             // Falls back to a scene search when accessed before Awake has set the instance.
             if (object.ReferenceEquals(instance, null))
             {
-                instance = FindObjectOfType<WaitingBlocker>() as WaitingBlocker;
+                instance = FindObjectOfType<WaitingBlocker>();
             }
 
             return instance;
