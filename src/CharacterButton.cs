@@ -30,7 +30,7 @@ public class CharacterButton : MonoBehaviour
 			anim.Initialize(characterList[Random.Range(0, characterList.Count)]);
 
 			Vector3 scale = Vector3.zero;
-			Vector3 step = new Vector3(1,1,1) * 0.05f;
+			Vector3 step = Vector3.one * 0.05f;
 	
 			// Grows by 0.05 per frame until the squared length reaches 2, about scale 0.82 per
 			// axis, then snaps to 1.

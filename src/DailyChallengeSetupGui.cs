@@ -77,7 +77,7 @@ public class DailyChallengeSetupGui : MonoBehaviour
 		DailyChallengeData challenge = new DailyChallengeData (seed,easyValue,mediumValue, hardValue, tiles, coins, DailyChallengeDifficulty.Medium);
 		data ["dailyChallenge"] = challenge;
 
-		SceneLoader.LoadLevel (4, true, data, true);
+		SceneLoader.LoadLevel (GameController.GameScene, true, data, true);
 		SceneLoader.ActivateLevel ();
 	}
 }

@@ -150,7 +150,7 @@ public class DifficutlySelectGui : MenuPanel, IAdAccess
 		var data = new Hashtable();
 		data["dailyChallenge"] = dailyChallengeData;
 		// Loading starts at once, and activation happens after the delay.
-		SceneLoader.LoadLevel (4, true, data, true);
+		SceneLoader.LoadLevel (GameController.GameScene, true, data, true);
 		yield return new WaitForSeconds(seconds);
 		SceneLoader.ActivateLevel();
 		isLoading = false;

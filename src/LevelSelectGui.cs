@@ -476,9 +476,9 @@ public class LevelSelectGui : MenuPanel
 		Hashtable levelData = new Hashtable();
 		levelData.Add("stageData", stageData);
 
-		// Scene 4 loads in the background and is switched to only after the wait, so the cover
+		// The game scene loads in the background and is switched to only after the wait, so the cover
 		// transition can finish.
-		SceneLoader.LoadLevel(4, false, levelData, true);
+		SceneLoader.LoadLevel(GameController.GameScene, false, levelData, true);
 		yield return new WaitForSeconds(seconds);
 		
 		SceneLoader.ActivateLevel();
@@ -503,7 +503,7 @@ public class LevelSelectGui : MenuPanel
 		Hashtable levelData = new Hashtable();
 		levelData.Add("tutorialData", tutorialData);
 
-		SceneLoader.LoadLevel(4, levelData);
+		SceneLoader.LoadLevel(GameController.GameScene, levelData);
 		yield return new WaitForSeconds(seconds);
 		
 		SceneLoader.ActivateLevel();

@@ -445,7 +445,7 @@ public class MainMenuGui : MenuPanel {
         Hashtable data = new Hashtable ();
         data["dailyChallenge"] = dailyChallengeData;
 
-        SceneLoader.LoadLevel (4, true, data, true);
+        SceneLoader.LoadLevel (GameController.GameScene, true, data, true);
 
         Logger.Log("Animator normalized time: " + Animator.GetCurrentAnimatorStateInfo(0).normalizedTime, "ff00ff");
         // normalizedTime above 1 means the current state has run past one full cycle. This loop
@@ -532,7 +532,7 @@ public class MainMenuGui : MenuPanel {
         int arttimes = SaveManager.Instance.ExpandSave_Get_cnActivitySignInDay();
         // The fill shrinks as days are signed: 0 days gives 1, 3 days gives 1 - 3/7 ≈ 0.571, and 7
         // gives 0. Image clamps fillAmount to 0..1, so counts above 7 still show 0.
-        fillImg.fillAmount = 1-(float)arttimes / 7f * 1f;
+        fillImg.fillAmount = 1 - arttimes / 7f;
         progressText.text = arttimes.ToString() + "/7";
     }
     public void ButtonToOneArm() {
@@ -715,7 +715,7 @@ public class MainMenuGui : MenuPanel {
 		Hashtable levelData = new Hashtable();
 		levelData.Add ("tutorialData", tutorialData);
 
-		SceneLoader.LoadLevel (4, levelData);
+		SceneLoader.LoadLevel (GameController.GameScene, levelData);
     }
 
     private void CheckForUndecidedAutoSync() {

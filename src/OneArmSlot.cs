@@ -184,7 +184,7 @@ public class OneArmSlot : MonoBehaviour
     {
         foreach (OneArmContent content in contentList)
         {
-            content.transform.Translate(new Vector3(0, 1, 0) * currentSpeed * Time.deltaTime);
+            content.transform.Translate(Vector3.up * currentSpeed * Time.deltaTime);
         }
     }
     void Modify()
@@ -237,7 +237,7 @@ public class OneArmSlot : MonoBehaviour
         {
             contentList[i].transform.SetParent(this.transform);
             // The starting layout uses contentHeight + spacing per item, as wrapping does.
-            contentList[i].transform.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -1, 0) * i * (contentHeight + spacing);
+            contentList[i].transform.localPosition = Vector3.down * i * (contentHeight + spacing);
         }
         isResetOk = true;
     }
@@ -257,7 +257,7 @@ public class OneArmSlot : MonoBehaviour
         // content.
         OneArmContent preContent = _list[contentList.Count - 1];
         _content.transform.SetParent(this.transform);
-        _content.transform.localPosition = preContent.transform.localPosition + new Vector3(0, -1, 0) * (contentHeight + spacing);
+        _content.transform.localPosition = preContent.transform.localPosition + Vector3.down * (contentHeight + spacing);
         _list.Add(_content);
     }
     bool CheckOneArmContent(OneArmContent _content)

@@ -95,7 +95,7 @@ public class ScrollRectSnap : MonoBehaviour {
                 {
                     // Setting velocity to a small non-zero value stops inertia from carrying the
                     // view past the target.
-                    scroll.velocity = new Vector2(1f, 1f);
+                    scroll.velocity = Vector2.one;
                     scrollStarted
                         = LerpH = false;
                     EndScrollingEvent(target);
@@ -117,7 +117,7 @@ public class ScrollRectSnap : MonoBehaviour {
     public void SetSelectedID(int target)
     {
         this.target = target;
-        scroll.velocity = new Vector2(1f, 1f);
+        scroll.velocity = Vector2.one;
         scroll.horizontalNormalizedPosition = points[target];
     }
 
@@ -203,7 +203,7 @@ public class ScrollRectSnap : MonoBehaviour {
         {
             targetH = points[nearestCounter];
             autoScrolling = LerpH = true;
-            scroll.velocity = new Vector2(1f, 1f);
+            scroll.velocity = Vector2.one;
             startNormalizedPosition = scroll.horizontalNormalizedPosition;
             target = nearestCounter;
             startTime = Time.time;

@@ -104,7 +104,7 @@ public class TerrainEditorCameraController : MonoBehaviour
 
     public void InitCameraToSelectedObject()
     {
-        Vector3 distance = mainCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
+        Vector3 distance = mainCamera.ScreenToWorldPoint(Vector3.zero);
 
         var objectPos = TerrainEditorController.Instance.selectObject.transform.position;
         var cameraPos = TerrainEditorController.Instance.mainCamera.transform.position;
